@@ -1,0 +1,334 @@
+using priviNo.Helpers;
+using priviNo.Models;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace priviNo.Controllers
+{
+    public partial class AllDetailsController : Controller
+    {
+
+        [HttpPost]
+        public ActionResult DeleteAccountDetails(DeletedAccounts D)
+        {
+            DeletedAccounts T = OBJ.DeletedAccounts.Find(D.DeletedAccountId);
+            OBJ.DeletedAccounts.Remove(T);
+            OBJ.SaveChanges();
+            ViewBag.Message = "Account Deleted Permantly Successfully";
+            return View(D);
+        }
+
+        // Home Loan Crud
+
+
+        public ActionResult DisplayHomeLoan()
+        {
+
+            return View(OBJDB.HomeLoan.ToList());
+        }
+
+        public ActionResult ViewHome(int Id)
+        {
+            HomeLoan H = OBJDB.HomeLoan.Find(Id);
+            return View(H);
+        }
+
+
+        public ActionResult EditHome(int Id)
+        {
+            HomeLoan H = OBJDB.HomeLoan.FirstOrDefault(u => u.Application_id == Id);
+            if (H == null)
+            {
+                return HttpNotFound();
+            }
+
+            string Otp = GenerateOtp();
+
+            SendOtpToUser(H.Email, Otp);
+
+            Session["Otp"] = Otp;
+
+
+            return RedirectToAction("VerifyOtp5", new { Id = Id });
+
+        }
+
+
+
+
+        public ActionResult VerifyOtp5(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp5(int Id,string enteredOtp)
+    {
+            string Otp = Session["Otp"]?.ToString();
+
+            if (enteredOtp == Otp)
+            {
+                return RedirectToAction("EditHomeDetails", new { Id = Id });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+
+
+        }
+
+        public ActionResult EditHomeDetails(int Id)
+        {
+
+                HomeLoan Home = OBJDB.HomeLoan.FirstOrDefault(u => u.Application_id == Id);
+            if (Home == null)
+            {
+                return HttpNotFound();
+            }
+
+            return View(Home);
+        }
+
+        [HttpPost]
+        public ActionResult EditHomeDetails(HomeLoan H)
+        {
+            HomeLoan B = OBJDB.HomeLoan.Find(H.Application_id);
+            if (ModelState.IsValid)
+            {
+                B.Application_id = H.Application_id;
+                B.Full_Name = H.Full_Name;
+                B.Email = H.Email;
+                B.Phone_number = H.Phone_number;
+                B.laon_amount=H.laon_amount;
+                B.loan_term = H.loan_term;
+                B.additional_info = H.additional_info;
+                B.Status = H.Status;
+                OBJDB.SaveChanges();
+                ViewBag.Message = "HomeLoan Details Updated";
+            }
+
+            return View(B);
+
+        }
+
+
+        public ActionResult DeleteHome(int Id)
+        {
+            HomeLoan Home = OBJDB.HomeLoan.FirstOrDefault(u => u.Application_id == Id);
+            if (Home == null)
+            {
+                return HttpNotFound();
+            }
+
+            string Otp = GenerateOtp();
+
+            SendOtpToUser(Home.Email, Otp);
+
+            Session["Otp"] = Otp;
+
+
+            return RedirectToAction("VerifyOtp6", new { Id = Id });
+
+
+        }
+
+        public ActionResult DeleteHomeDetails(int Id)
+        {
+            HomeLoan Home = (from u in OBJDB.HomeLoan where u.Application_id == Id select u).FirstOrDefault();
+            if (Home == null)
+            {
+                return HttpNotFound();
+            }
+            return View(Home);
+        }
+
+        [HttpPost]
+        public ActionResult DeleteHomeDetails(HomeLoan H)
+        {
+            HomeLoan Home = OBJDB.HomeLoan.Find(H.Application_id);
+            if (ModelState.IsValid)
+            {
+                OBJDB.HomeLoan.Remove(Home);
+                OBJDB.SaveChanges();
+                ViewBag.Message = "Delete Application Details Successfully";
+            }
+            return View(Home);
+        }
+
+        public ActionResult VerifyOtp6(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp6(int Id, string enteredOtp)
+        {
+            string Otp = Session["Otp"]?.ToString();
+
+            if (enteredOtp == Otp)
+            {
+                return RedirectToAction("DeleteHomeDetails", new { Id = Id });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+
+        }
+
+
+        // Education Loan Crud
+
+        public ActionResult DisplayEducationLoan()
+        {
+
+            return View(Loan.EducationLoan.ToList());
+        }
+
+        public ActionResult ViewEducation(int Id)
+        {
+            EducationLoan E = Loan.EducationLoan.Find(Id);
+            return View(E);
+        }
+
+        public ActionResult EditEducation(int Id)
+        {
+            EducationLoan E = Loan.EducationLoan.FirstOrDefault(u => u.LoanID == Id);
+            if (E == null)
+            {
+                return HttpNotFound();
+            }
+
+            string Otp = GenerateOtp();
+
+            SendOtpToUser(E.Email, Otp);
+
+            Session["Otp"] = Otp;
+
+            return RedirectToAction("VerifyOtp19", new { Id = Id });
+
+
+        }
+
+
+        public ActionResult EditEducationDetails(int Id)
+        {
+
+            EducationLoan E = Loan.EducationLoan.FirstOrDefault(u => u.LoanID == Id);
+            if (E == null)
+            {
+                return HttpNotFound();
+            }
+
+            return View(E);
+        }
+
+        [HttpPost]
+        public ActionResult EditEducationDetails(EducationLoan E)
+        {
+            EducationLoan B = Loan.EducationLoan.Find(E.LoanID);
+            if (ModelState.IsValid)
+            {
+                B.LoanID = E.LoanID;
+                B.BorrowerName = E.BorrowerName;
+                B.LoanAmount = E.LoanAmount;
+                B.InterestRate = E.InterestRate;
+                B.LoanTerm = E.LoanTerm;
+                B.MonthlyPayment = E.MonthlyPayment;
+                B.StartDate = E.StartDate;
+                B.InstitutionName= E.InstitutionName;
+                B.DegreeProgram= E.DegreeProgram;
+                B.Email = E.Email;
+                B.Phone = E.Phone;
+                B.Status = E.Status;
+                Loan.SaveChanges();
+                ViewBag.Message = "Education Loan Details Updated";
+            }
+            return View(B);
+
+        }
+
+        public ActionResult VerifyOtp19(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp19(int Id, string enteredOtp)
+        {
+            string Otp = Session["Otp"]?.ToString();
+
+            if (enteredOtp == Otp)
+            {
+                return RedirectToAction("EditEducationDetails", new { Id = Id });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+
+        }
+
+
+        public ActionResult DeleteEducation(int Id)
+        {
+            EducationLoan E = Loan.EducationLoan.FirstOrDefault(u => u.LoanID == Id);
+            if (E == null)
+            {
+                return HttpNotFound();
+            }
+
+            string Otp = GenerateOtp();
+
+            SendOtpToUser(E.Email, Otp);
+
+            Session["Otp"] = Otp;
+
+
+            return RedirectToAction("VerifyOtp20", new { Id = Id });
+
+        }
+
+        public ActionResult DeleteEducationDetails(int Id)
+        {
+            EducationLoan E = Loan.EducationLoan.FirstOrDefault(u => u.LoanID == Id);
+            if (E == null)
+            {
+                return HttpNotFound();
+            }
+            return View(E);
+        }
+
+        [HttpPost]
+        public ActionResult DeleteEducationDetails(EducationLoan E)
+        {
+            EducationLoan Edu = Loan.EducationLoan.Find(E.LoanID);
+            if (ModelState.IsValid)
+            {
+                Loan.EducationLoan.Remove(Edu);
+                Loan.SaveChanges();
+                ViewBag.Message = "Delete Application Details Successfully";
+            }
+            return View(Edu);
+        }
+        public ActionResult VerifyOtp20(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+
+
+    }
+}

@@ -1,0 +1,241 @@
+using priviNo.Models;
+using System.Web.Mvc;
+using System.Linq;
+
+namespace priviNo.Controllers
+{
+    public partial class AllDetailsController : Controller
+    {
+        [HttpPost]
+        public ActionResult VerifyOtp20(int Id, string enteredOtp)
+        {
+            string storedOtp = Session["Otp"]?.ToString();
+
+            if (storedOtp != null && enteredOtp == storedOtp)
+            {
+                // OTP is correct, proceed with the action
+                return RedirectToAction("DeleteEducationDetails", new { Id });
+            }
+            else
+            {
+                // OTP is incorrect, return to the OTP verification view with an error message
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+        }
+
+        public ActionResult DisplayPersonalLoan()
+        {
+            var data = Loan.PersonalLoan.ToList();
+            return View(data);
+        }
+
+        public ActionResult ViewPersonal(int Id)
+        {
+            var data = Loan.PersonalLoan.Find(Id);
+            return View(data);
+        }
+
+        
+
+        public ActionResult EditPersonal(int Id)
+        {
+            var data = Loan.PersonalLoan.FirstOrDefault(u => u.LoanID == Id);
+
+            if (data == null)
+            {
+                return HttpNotFound();
+            }
+
+            // Send OTP to the user's email
+            string otp = GenerateOtp();
+            SendOtpToUser(data.Email, otp);
+
+            // Store the OTP in the session
+            Session["Otp"] = otp;
+
+            // Redirect to OTP verification page
+            return RedirectToAction("VerifyOtp21", new { Id });
+        }
+
+        public ActionResult EditPersonalDetails(int Id)
+        {
+            var data = Loan.PersonalLoan.FirstOrDefault(u => u.LoanID == Id);
+            if (data == null)
+            {
+                return HttpNotFound();
+            }
+            return View(data);
+
+        }
+
+        [HttpPost]
+      
+        public ActionResult EditPersonalDetails(PersonalLoan P)
+        {
+            var E = Loan.PersonalLoan.Find(P.LoanID);
+            if (E == null)
+            {
+                return HttpNotFound();
+            }
+            if (ModelState.IsValid)
+            {
+                E.LoanID = P.LoanID;
+                E.BorrowerName = P.BorrowerName;
+                E.LoanAmount = P.LoanAmount;
+                
+                E.InterestRate = E.InterestRate;
+                E.LoanTerm = P.LoanTerm;
+                E.MonthlyPayment = P.MonthlyPayment;
+                E.StartDate = P.StartDate;
+                E.Purpose = P.Purpose;
+                E.Email = P.Email;
+                E.Phone = P.Phone;
+                E.Status = P.Status;
+                Loan.SaveChanges();
+                
+                ViewBag.Message = "Personal Loan Details Updated";
+            }
+            return View(E);
+        }
+
+        public ActionResult VerifyOtp21(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp21(int Id, string enteredOtp)
+        {
+            string storedOtp = Session["Otp"]?.ToString();
+
+            if (storedOtp != null && enteredOtp == storedOtp)
+            {
+                return RedirectToAction("EditPersonalDetails", new { Id });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+        }
+
+        public ActionResult VerifyOtp22(int Id)
+        {
+
+            ViewBag.Id = Id;// Store ID for the POST action
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp22(int Id, string enteredOtp)
+        {
+            // Retrieve the stored OTP from session
+            string storedOtp = Session["Otp"]?.ToString();
+
+            // Check if the entered OTP is correct
+            if (storedOtp != null && enteredOtp == storedOtp)
+            {
+                // OTP is correct, proceed with the action
+                return RedirectToAction("DeletePersonalDetails", new { Id });
+            }
+            else
+            {
+                // OTP is incorrect, return to the OTP verification view with an error message
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+        }
+
+        public ActionResult VerifyOtp23(int Id)
+        {
+
+            ViewBag.Id = Id;// Store ID for the POST action
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp23(int Id, string enteredOtp)
+        {
+            // Retrieve the stored OTP from session
+            string storedOtp = Session["Otp"]?.ToString();
+
+            // Check if the entered OTP is correct
+            if (storedOtp != null && enteredOtp == storedOtp)
+            {
+                // OTP is correct, proceed with updating the Car details
+                return RedirectToAction("EditCarDetails", new { Id });
+            }
+            else
+            {
+                // OTP is incorrect, return to the OTP verification view with an error message
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+        }
+        public ActionResult VerifyOtp24(int Id)
+        { // Store ID for the POST action
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp24(int Id, string enteredOtp)
+        {
+            // Retrieve the stored OTP from session
+            string storedOtp = Session["Otp"]?.ToString();
+
+            // Check if the entered OTP is correct
+            if (storedOtp != null && enteredOtp == storedOtp)
+            {
+                // OTP is correct, proceed with deleting Car details
+                return RedirectToAction("DeleteCarDetails", new { Id });
+            }
+            else
+            {
+                // OTP is incorrect, return to the OTP verification view with an error message
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+        }
+
+        public ActionResult VerifyOtp25(int Id)
+        {
+
+            ViewBag.Id = Id;// Store ID for the POST action
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp25(int Id, string enteredOtp)
+        {
+            // Retrieve the stored OTP from session
+            string storedOtp = Session["Otp"]?.ToString();
+
+            // Check if the entered OTP is correct
+            if (storedOtp != null && enteredOtp == storedOtp)
+            {
+                // OTP is correct, proceed with updating the Business details
+                return RedirectToAction("EditBussinessDetails", new { Id });
+            }
+            else
+            {
+                // OTP is incorrect, return to the OTP verification view with an error message
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+        }
+        public ActionResult VerifyOtp26(int Id)
+        { // Store ID for the POST action
+            ViewBag.Id = Id;
+            return View();
+        }
+    }
+}

@@ -1,0 +1,417 @@
+using System.Linq;
+using System.Net.Mail;
+using System.Web;
+using System.Web.Mvc;
+using priviNo.Models;
+using System.Collections.Generic;
+
+namespace priviNo.Controllers
+{
+    public partial class AllDetailsController : Controller
+    {
+        [HttpPost]
+        public ActionResult VerifyOtp26(int Id, string enteredOtp)
+        {
+            string storedOtp = Session["Otp"]?.ToString();
+
+            if (enteredOtp == storedOtp)
+            {
+                return RedirectToAction("DeleteBussinessDetails", new { Id = Id });
+            }
+
+            ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+            ViewBag.Id = Id;
+
+            return View();
+        }
+
+
+        public ActionResult DeletePersonal(int Id)
+        {
+
+            var q = Loan.PersonalLoan.FirstOrDefault(u => u.LoanID == Id);
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+
+
+            string otp = GenerateOtp();
+            SendOtpToUser(q.Email, otp);
+
+            Session["Otp"] = otp;
+
+
+            return RedirectToAction("VerifyOtp22", new { Id = Id });
+        }
+        public ActionResult DeletePersonalDetails(int Id)
+        {
+            var q = Loan.PersonalLoan.FirstOrDefault(u => u.LoanID == Id);
+
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+            return View(q);
+        }
+        [HttpPost]
+        public ActionResult DeletePersonalDetails(PersonalLoan P)
+        {
+            var a = Loan.PersonalLoan.Find(P.LoanID);
+
+            if (ModelState.IsValid)
+            {
+
+                Loan.PersonalLoan.Remove(a);
+                Loan.SaveChanges();
+                ViewBag.Message = "Delete Application Details Successfully";
+            }
+
+            return View(a);
+        }
+
+
+        public ActionResult DisplayCarLoan()
+        {
+            var a = Loan.CarLoan.ToList();
+            return View(a);
+        }
+        public ActionResult ViewCar(int Id)
+        {
+            var a = Loan.CarLoan.Find(Id);
+            return View(a);
+        }
+        public ActionResult EditCar(int Id)
+        {
+            var q = Loan.CarLoan.FirstOrDefault(u => u.LoanID == Id);
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+
+
+            string otp = GenerateOtp();
+            SendOtpToUser(q.Email, otp);
+
+            Session["Otp"] = otp;
+
+
+            return RedirectToAction("VerifyOtp23", new { Id = Id });
+        }
+        public ActionResult EditCarDetails(int Id)
+        {
+            var q = Loan.CarLoan.FirstOrDefault(u => u.LoanID == Id);
+
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+            return View(q);
+        }
+        [HttpPost]
+        public ActionResult EditCarDetails(CarLoan C)
+        {
+            var a = Loan.CarLoan.Find(C.LoanID);
+
+            if (ModelState.IsValid)
+            {
+                a.LoanID = C.LoanID;
+                a.BorrowerName = C.BorrowerName;
+                a.LoanAmount = C.LoanAmount;
+                a.InterestRate = C.InterestRate;
+                a.LoanTerm = C.LoanTerm;
+                a.MonthlyPayment = C.MonthlyPayment;
+                a.StartDate = C.StartDate;
+                a.VehicleMake = C.VehicleMake;
+                a.VehicleModel = C.VehicleModel;
+                a.VehicleYear = C.VehicleYear;
+                a.Email = C.Email;
+                a.Phone = C.Phone;
+                a.Status = C.Status;
+
+                Loan.SaveChanges();
+                ViewBag.Message = "CarLoan Details Updated";
+            }
+
+            return View(a);
+        }
+        public ActionResult DeleteCar(int Id)
+        {
+            var q = Loan.CarLoan.FirstOrDefault(u => u.LoanID == Id);
+
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+
+
+            string otp = GenerateOtp();
+            SendOtpToUser(q.Email, otp);
+
+            Session["Otp"] = otp;
+
+
+            return RedirectToAction("VerifyOtp24", new { Id = Id });
+        }
+        public ActionResult DeleteCarDetails(int Id)
+        {
+            var q = Loan.CarLoan.FirstOrDefault(u => u.LoanID == Id);
+
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+            return View(q);
+        }
+        [HttpPost]
+        public ActionResult DeleteCarDetails(CarLoan C)
+        {
+            var a = Loan.CarLoan.Find(C.LoanID);
+
+            if (ModelState.IsValid)
+            {
+
+                Loan.CarLoan.Remove(a);
+                Loan.SaveChanges();
+                ViewBag.Message = "Delete Application Details Successfully";
+            }
+
+            return View(a);
+        }
+
+
+
+        public ActionResult DisplayBussiness()
+        {
+            var a = Loan.BusinessLoan.ToList();
+            return View(a);
+        }
+        public ActionResult ViewBussiness(int Id)
+        {
+            var a = Loan.BusinessLoan.Find(Id);
+            return View(a);
+        }
+        public ActionResult EditBussiness(int Id)
+        {
+            var q = Loan.BusinessLoan.FirstOrDefault(u => u.LoanID == Id);
+
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+
+
+            string otp = GenerateOtp();
+            SendOtpToUser(q.Email, otp);
+
+            Session["Otp"] = otp;
+
+
+            return RedirectToAction("VerifyOtp25", new { Id = Id });
+        }
+        public ActionResult EditBussinessDetails(int Id)
+        {
+            var q = Loan.BusinessLoan.FirstOrDefault(u => u.LoanID == Id);
+
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+            return View(q);
+        }
+        [HttpPost]
+        public ActionResult EditBussinessDetails(BusinessLoan B)
+        {
+            var a = Loan.BusinessLoan.Find(B.LoanID);
+
+            if (ModelState.IsValid)
+            {
+                a.LoanID = B.LoanID;
+                a.BorrowerName = B.BorrowerName;
+                a.BusinessName = B.BusinessName;
+                a.LoanAmount = B.LoanAmount;
+                a.InterestRate = B.InterestRate;
+                a.LoanTerm = B.LoanTerm;
+                a.MonthlyPayment = B.MonthlyPayment;
+                a.StartDate = B.StartDate;
+                a.Purpose = B.Purpose;
+                a.Email = B.Email;
+                a.Phone = B.Phone;
+                a.Status = B.Status;
+
+                Loan.SaveChanges();
+                ViewBag.Message = "Buissness Loan Details Updated";
+            }
+
+            return View(a);
+        }
+        public ActionResult DeleteBussiness(int Id)
+        {
+            var q = Loan.BusinessLoan.FirstOrDefault(u => u.LoanID == Id);
+
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+
+
+            string otp = GenerateOtp();
+            SendOtpToUser(q.Email, otp);
+
+            Session["Otp"] = otp;
+
+
+            return RedirectToAction("VerifyOtp26", new { Id = Id });
+        }
+        public ActionResult DeleteBussinessDetails(int Id)
+        {
+            var q = Loan.BusinessLoan.FirstOrDefault(u => u.LoanID == Id);
+
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+            return View(q);
+        }
+        [HttpPost]
+        public ActionResult DeleteBussinessDetails(BusinessLoan B)
+        {
+            var a = Loan.BusinessLoan.Find(B.LoanID);
+
+            if (ModelState.IsValid)
+            {
+
+                Loan.BusinessLoan.Remove(a);
+                Loan.SaveChanges();
+                ViewBag.Message = "Delete Application Details Successfully";
+            }
+
+            return View(a);
+        }
+
+        public ActionResult AllDetailsMutual()
+        {
+
+            var mutualFunds = OBJhg.MutualFundInvestments.ToList();
+            return View(mutualFunds);
+        }
+        public ActionResult ViewMutual(int Id)
+        {
+
+            var mutualFund = OBJhg.MutualFundInvestments.Find(Id);
+
+
+            return View(mutualFund);
+        }
+
+        public ActionResult EditMutual(int Id)
+        {
+            var q = OBJhg.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
+
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+
+
+            string otp = GenerateOtp();
+            SendOtpToUser(q.Email, otp);
+
+            Session["Otp"] = otp;
+
+
+            return RedirectToAction("VerifyOtp7", new { Id = Id });
+        }
+        public ActionResult EditMutualDetails(int Id)
+        {
+
+            var mutualFund = OBJhg.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
+
+
+            if (mutualFund == null)
+            {
+                return HttpNotFound();
+            }
+
+            return View(mutualFund);
+        }
+
+
+        [HttpPost]
+        public ActionResult EditMutualDetails(MutualFundInvestments B)
+        {
+            var a = OBJhg.MutualFundInvestments.Find(B.Id);
+
+            if (ModelState.IsValid)
+            {
+                a.Id = B.Id;
+                a.FirstName = B.FirstName;
+                a.LastName = B.LastName;
+                a.Email = B.Email;
+                a.Phone = B.Phone;
+                a.FundName = B.FundName;
+                a.AmountInvested = B.AmountInvested;
+                a.ExpectedReturn = B.ExpectedReturn;
+                a.RiskLevel = B.RiskLevel;
+                a.CreatedAt = B.CreatedAt;
+                a.status = B.status;
+
+                OBJhg.SaveChanges();
+                ViewBag.Message = "Mutual Fund Details Updated";
+            }
+
+            return View(a);
+        }
+        public ActionResult VerifyOtp7(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp7(string enteredOtp, int Id)
+        {
+            string storedOtp = Session["Otp"] as string;
+
+            if (enteredOtp == storedOtp)
+            {
+                return RedirectToAction("EditMutualDetails", new { Id = Id });
+            }
+
+            ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        public ActionResult DeleteMutual(int Id)
+        {
+            var q = OBJhg.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
+
+            if (q == null)
+            {
+                return HttpNotFound();
+            }
+
+            string otp = GenerateOtp();
+            SendOtpToUser(q.Email, otp);
+
+            Session["Otp"] = otp;
+
+
+            return RedirectToAction("VerifyOtp8", new { Id = Id });
+        }
+        public ActionResult DeleteMutualDetails(int Id)
+        {
+            var mutualFund = OBJhg.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
+
+
+            if (mutualFund == null)
+            {
+                return HttpNotFound();
+            }
+
+            return View(mutualFund);
+        }
+
+    }
+}

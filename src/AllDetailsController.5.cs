@@ -1,0 +1,348 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using priviNo.Models;
+
+namespace priviNo.Controllers
+{
+    public partial class AllDetailsController : Controller
+    {
+        [HttpPost]
+        public ActionResult DeleteMutualDetails(MutualFundInvestments B)
+        {
+            var MutualinvestmentDetails = OBJhg.MutualFundInvestments.Find(B.Id);
+            if (ModelState.IsValid)
+            {
+                OBJhg.MutualFundInvestments.Remove(MutualinvestmentDetails);
+                OBJhg.SaveChanges();
+                ViewBag.Message = "Delete Application Details Successfully";
+            }
+            return View(MutualinvestmentDetails);
+        }
+
+        public ActionResult VerifyOtp8(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp8(string enteredOtp, int Id)
+        {
+            var savedOtp = Session["Otp"]?.ToString();
+
+            // Compare the entered OTP with the saved OTP
+            if (enteredOtp == savedOtp)
+            {
+                // OTP is correct, proceed to the next action
+                return RedirectToAction("DeleteMutualDetails", new { Id = Id });
+            }
+            else
+            {
+                // OTP is incorrect
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+            }
+
+            // Pass the investment details back to the view in case of error
+            ViewBag.Id = Id;
+            return View();
+        }
+
+
+
+        public ActionResult AllDetailsStock()
+        {
+            return View(OBJhg.StockInvestments.ToList());
+        }
+
+
+        public ActionResult ViewStock(int Id)
+        {
+            var UserDetails = OBJhg.StockInvestments.Find(Id);
+            return View(UserDetails);
+        }
+
+        public ActionResult EditStock(int Id)
+        {
+            var investment = OBJhg.StockInvestments.FirstOrDefault(u => u.Id == Id);
+            if (investment == null)
+            {
+                return HttpNotFound();
+            }
+            // Generate the OTP
+            var otp = GenerateOtp();
+
+            // Send the OTP via email (or SMS)
+            SendOtpToUser(investment.Email, otp);
+
+            // Store OTP in session or a secure storage to verify later
+            Session["Otp"] = otp; // Store OTP in session
+
+            // Redirect to OTP verification page
+            return RedirectToAction("VerifyOtp9", new { Id = Id }); // Redirect to OTP verification view
+        }
+
+        public ActionResult EditStockDetails(int Id)
+        {
+            var investment = OBJhg.StockInvestments.FirstOrDefault(u => u.Id == Id);
+            if (investment == null)
+            {
+                return HttpNotFound();
+            }
+
+            return View(investment);
+        }
+
+        [HttpPost]
+        public ActionResult EditStockDetails(StockInvestments B )
+        {
+            var StockInvestmentsDetails = OBJhg.StockInvestments.Find(B.Id);
+            if (ModelState.IsValid)
+            {
+                StockInvestmentsDetails.Id = B.Id;
+                StockInvestmentsDetails.StockName = B.StockName;
+                StockInvestmentsDetails.FirstName = B.FirstName;
+                StockInvestmentsDetails.LastName = B.LastName;
+                StockInvestmentsDetails.Email = B.Email;
+                StockInvestmentsDetails.Phone = B.Phone;
+                StockInvestmentsDetails.AmountInvested = B.AmountInvested;
+                StockInvestmentsDetails.Shares = B.Shares;
+                StockInvestmentsDetails.ExpectedReturn = B.ExpectedReturn;
+                StockInvestmentsDetails.CreatedAt = B.CreatedAt;
+                StockInvestmentsDetails.status = B.status;
+                OBJhg.SaveChanges();
+                ViewBag.Message = "Stock Investment Details Updated";
+            }
+            return View(StockInvestmentsDetails);
+        }
+        public ActionResult VerifyOtp9(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp9(string enteredOtp, int Id)
+        {
+            // Check if OTP is entered correctly
+            var savedOtp = Session["Otp"] as string;
+
+            // Compare the entered OTP with the saved OTP
+            if (enteredOtp == savedOtp)
+            {
+                // OTP is correct, proceed to the next action
+                return RedirectToAction("EditStockDetails", new { Id = Id });
+            }
+            else
+            {
+                // OTP is incorrect
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+            }
+
+            // Pass the investment details back to the view in case of error
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        public ActionResult DeleteStock(int Id)
+        {
+            var investment = OBJhg.StockInvestments.FirstOrDefault(u => u.Id == Id);
+            if (investment == null)
+            {
+                return HttpNotFound();
+            }
+            // Generate the OTP
+            var otp = GenerateOtp();
+
+            // Send the OTP via email (or SMS)
+            SendOtpToUser(investment.Email, otp);
+
+            // Store OTP in session or a secure storage to verify later
+            Session["Otp"] = otp; // Store OTP in session
+
+            // Redirect to OTP verification page
+            return RedirectToAction("VerifyOtp10", new { Id = Id }); // Redirect to OTP verification view
+        }
+
+        public ActionResult DeleteStockDetails(int Id)
+        {
+            var investment = OBJhg.StockInvestments.FirstOrDefault(u => u.Id == Id);
+            if (investment == null)
+            {
+                return HttpNotFound();
+            }
+
+            return View(investment);
+        }
+
+        [HttpPost]
+        public ActionResult DeleteStockDetails(StockInvestments B)
+        {
+            var StockInvestmentsDetails = OBJhg.StockInvestments.Find(B.Id);
+            if (ModelState.IsValid)
+            {
+                OBJhg.StockInvestments.Remove(StockInvestmentsDetails);
+                OBJhg.SaveChanges();
+                ViewBag.Message = "Delete Application Details Successfully";
+            }
+            return View(StockInvestmentsDetails);
+        }
+
+        public ActionResult VerifyOtp10(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp10(string enteredOtp, int Id)
+        {
+            var savedOtp = Session["Otp"]?.ToString();
+
+            // Compare the entered OTP with the saved OTP
+            if (enteredOtp == savedOtp)
+            {
+                // OTP is correct, proceed to the next action
+                return RedirectToAction("DeleteStockDetails", new { Id = Id });
+            }
+            else
+            {
+                // OTP is incorrect
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+            }
+
+            // Pass the investment details back to the view in case of error
+            ViewBag.Id = Id;
+            return View();
+        }
+
+
+
+        public ActionResult AllDetailsBond()
+        {
+            return View(OBJhg.BondInvestments.ToList());
+        }
+
+
+        public ActionResult ViewBond(int Id)
+        {
+            var UserDetails = OBJhg.BondInvestments.Find(Id);
+            return View(UserDetails);
+        }
+
+        public ActionResult EditBond(int Id)
+        {
+            var investment = OBJhg.BondInvestments.FirstOrDefault(u => u.Id == Id);
+            if (investment == null)
+            {
+                return HttpNotFound();
+            }
+            // Generate the OTP
+            var otp = GenerateOtp();
+
+            // Send the OTP via email (or SMS)
+            SendOtpToUser(investment.Email, otp);
+
+            // Store OTP in session or a secure storage to verify later
+            Session["Otp"] = otp; // Store OTP in session
+
+            // Redirect to OTP verification page
+            return RedirectToAction("VerifyOtp11", new { Id = Id }); // Redirect to OTP verification view
+        }
+
+        public ActionResult EditBonddetails(int Id)
+        {
+            var investment = OBJhg.BondInvestments.FirstOrDefault(u => u.Id == Id);
+            if (investment == null)
+            {
+                return HttpNotFound();
+            }
+
+            return View(investment);
+        }
+
+        [HttpPost]
+        public ActionResult EditBonddetails(BondInvestments B)
+        {
+            var BondInvestmentsDetails = OBJhg.BondInvestments.Find(B.Id);
+            if (ModelState.IsValid)
+            {
+                BondInvestmentsDetails.Id = B.Id;
+                BondInvestmentsDetails.FirstName = B.FirstName;
+                BondInvestmentsDetails.LastName = B.LastName;
+                BondInvestmentsDetails.Email = B.Email;
+                BondInvestmentsDetails.Phone = B.Phone;
+                BondInvestmentsDetails.BondName = B.BondName;
+                BondInvestmentsDetails.AmountInvested = B.AmountInvested;
+                BondInvestmentsDetails.InterestRate = B.InterestRate;
+                BondInvestmentsDetails.MaturityYears = B.MaturityYears;
+                BondInvestmentsDetails.CreatedAt = B.CreatedAt;
+                BondInvestmentsDetails.status = B.status;
+                OBJhg.SaveChanges();
+                ViewBag.Message = "Bond Investment Details Updated";
+            }
+            return View(BondInvestmentsDetails);
+        }
+
+        public ActionResult VerifyOtp11(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult VerifyOtp11(string enteredOtp, int Id)
+        {
+            // Check if OTP is entered correctly
+            var savedOtp = Session["Otp"] as string;
+
+            // Compare the entered OTP with the saved OTP
+            if (enteredOtp == savedOtp)
+            {
+                // OTP is correct, proceed to the next action
+                return RedirectToAction("EditBonddetails", new { Id = Id });
+            }
+            else
+            {
+                // OTP is incorrect
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+            }
+
+            // Pass the investment details back to the view in case of error
+            ViewBag.Id = Id;
+            return View();
+        }
+
+        public ActionResult DeleteBond(int Id)
+        {
+            var investment = OBJhg.BondInvestments.FirstOrDefault(u => u.Id == Id);
+            if (investment == null)
+            {
+                return HttpNotFound();
+            }
+            // Generate the OTP
+            var otp = GenerateOtp();
+
+            // Send the OTP via email (or SMS)
+            SendOtpToUser(investment.Email, otp);
+
+            // Store OTP in session or a secure storage to verify later
+            Session["Otp"] = otp; // Store OTP in session
+
+            // Redirect to OTP verification page
+            return RedirectToAction("VerifyOtp12", new { Id = Id }); // Redirect to OTP verification view
+        }
+
+        public ActionResult DeleteBondDetails(int Id)
+        {
+            var investment = OBJhg.BondInvestments.FirstOrDefault(u => u.Id == Id);
+            if (investment == null)
+            {
+                return HttpNotFound();
+            }
+
+            return View(investment);
+        }
+    }
+}

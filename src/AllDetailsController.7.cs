@@ -1,0 +1,157 @@
+using System.Web;
+using System.Web.Mvc;
+using priviNo.Models;
+using priviNo.ViewModel;
+
+namespace priviNo.Controllers
+{
+    public partial class AllDetailsController : Controller
+    {
+        Tordaria_Project_Mivivio_BankingEntities3 OBJ = new Tordaria_Project_Mivivio_BankingEntities3();
+        Tordaria_Project_Mivivio_BankingEntities obj = new Tordaria_Project_Mivivio_BankingEntities();
+        Tordaria_Project_Mivivio_BankingEntities1 OBJDB = new Tordaria_Project_Mivivio_BankingEntities1();
+        Tordaria_Project_Mivivio_BankingEntities10 Loan = new Tordaria_Project_Mivivio_BankingEntities10();
+        Tordaria_Project_Mivivio_BankingEntities12 OBJhg = new Tordaria_Project_Mivivio_BankingEntities12();
+        BasicPlanOperation BPO = new BasicPlanOperation();
+        EnhanceOperation EOP = new EnhanceOperation();
+        PremiumOperation POP = new PremiumOperation();
+        [HttpPost]
+        public ActionResult VerifyOtp16(string enteredOtp, int Id)
+        {
+            string actualOtp = Session["GeneratedOtp"] as string;
+
+            if (actualOtp != null && enteredOtp == actualOtp)
+            {
+                return RedirectToAction("DeleteEnhancePlanDetails", new { Id });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                return View();
+            }
+        }
+
+        public ActionResult AllDetailsPremiumPlan()
+        {
+            return View(POP.GetAllPremiumPlan());
+        }
+        public ActionResult ViewPremiumPlan(int Id)
+        {
+            PremiumPlans obj = POP.GetPremiumPlan(Id);
+            return View(obj);
+        }
+        public ActionResult EditPremiumPlan(int Id)
+        {
+            string generatedOtp = GenerateOtp();
+            Session["GeneratedOtp"] = generatedOtp;
+            PremiumPlans getemail = POP.GetPremiumPlan(Id);
+            SendOtpToUser(getemail.Email, generatedOtp);
+            return RedirectToAction("VerifyOtp17", new { Id });
+        }
+        public ActionResult EditPremiumPlanDetails(int Id)
+        {
+            PremiumPlans obj = POP.GetPremiumPlan(Id);
+            if (obj == null)
+            {
+                return HttpNotFound();
+            }
+            return View(obj);
+        }
+
+        [HttpPost]
+        public ActionResult EditPremiumPlanDetails(PremiumPlans M)
+        {
+            int result = POP.UpdatePremiumPlan(M);
+            if (ModelState.IsValid)
+            {
+                if (result == 0)
+                {
+                    ViewBag.Message = "Data not Updated";
+                }
+                else
+                {
+                    ViewBag.Message = "Premium Retirment Form Details Updated";
+                }
+            }
+            return View(M);
+        }
+        public ActionResult VerifyOtp17(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+        [HttpPost]
+        public ActionResult VerifyOtp17(string enteredOtp, int Id)
+        {
+            string actualOtp = Session["GeneratedOtp"] as string;
+
+            if (actualOtp != null && enteredOtp == actualOtp)
+            {
+                return RedirectToAction("EditPremiumPlanDetails", new { Id });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                return View();
+            }
+        }
+
+        public ActionResult DeletePremiumPlan(int Id)
+        {
+            string generatedOtp = GenerateOtp();
+            Session["GeneratedOtp"] = generatedOtp;
+            PremiumPlans getemail = POP.GetPremiumPlan(Id);
+            SendOtpToUser(getemail.Email, generatedOtp);
+            return RedirectToAction("VerifyOtp18", new { Id });
+        }
+        public ActionResult DeletePremiumPlanDetails(int Id)
+        {
+            PremiumPlans obj = POP.GetPremiumPlan(Id);
+            if (obj == null)
+            {
+                return HttpNotFound();
+            }
+            return View(obj);
+        }
+
+        [HttpPost]
+        public ActionResult DeletePremiumPlanDetails(PremiumPlans M)
+        {
+            int result = POP.DeletePremiumPlan(M.Id);
+            if (ModelState.IsValid)
+            {
+                if (result == 0)
+                {
+                    ViewBag.Message = "Error Occured";
+                }
+                else
+                {
+                    ViewBag.Message = "Premium Retirnment Form Details Deleted";
+                }
+            }
+            return View(M);
+        }
+        public ActionResult VerifyOtp18(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+        [HttpPost]
+        public ActionResult VerifyOtp18(string enteredOtp, int Id)
+        {
+            string actualOtp = Session["GeneratedOtp"] as string;
+
+            if (actualOtp != null && enteredOtp == actualOtp)
+            {
+                return RedirectToAction("DeletePremiumPlanDetails", new { Id });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                return View();
+            }
+        }
+
+
+    }
+}

@@ -1,0 +1,12 @@
+using System.Web;
+using System.Web.Mvc;
+using System.Data.Entity;
+
+using priviNo.Models;
+
+namespace priviNo.Controllers
+{
+    public partial class AllDetailsController : Controller
+    {
+    }
+}

@@ -1,0 +1,350 @@
+using Microsoft.Ajax.Utilities;
+using priviNo.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Mail;
+using System.Net;
+using System.Security.Cryptography;
+using System.Web;
+using System.Web.Mvc;
+
+namespace priviNo.Controllers
+{
+    public class AllDetailsController : Controller
+    {
+        Tordaria_Project_Mivivio_BankingEntities3 OBJ = new Tordaria_Project_Mivivio_BankingEntities3();
+        Tordaria_Project_Mivivio_BankingEntities obj = new Tordaria_Project_Mivivio_BankingEntities();
+        public ActionResult AllViews()
+        {
+            return View();
+        }
+        public ActionResult AccountDetails()
+        {
+            return View(OBJ.Accounts.ToList());
+        }
+        public ActionResult EditAccount(int Id)
+        {
+            var user = OBJ.Accounts.FirstOrDefault(u => u.AccountId == Id);
+            if (user == null)
+            {
+                return HttpNotFound();
+            }
+            string otp = GenerateOtp();
+            SendOtpToUser(user.Email, otp);
+
+            Session["Otp"] = otp;
+            return RedirectToAction("VerifyOtp3", new { Id = Id });
+        }
+        public ActionResult VerifyOtp3(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+        [HttpPost]
+        public ActionResult VerifyOtp3(int Id, string enteredOtp)
+        {
+            var sessionOtp = Session["Otp"]?.ToString();
+            if (enteredOtp == sessionOtp)
+            {
+                return RedirectToAction("EditAccountDetails", new { Id = Id });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+        }
+        public ActionResult EditAccountDetails(int Id)
+        {
+            var user = OBJ.Accounts.FirstOrDefault(u => u.AccountId == Id);
+
+
+            if (user == null)
+            {
+                return HttpNotFound();
+            }
+            return View(user);
+        }
+
+        [HttpPost]
+        public ActionResult EditAccountDetails([Bind] Accounts A)
+        {
+
+            Accounts accounts = OBJ.Accounts.Find(A.AccountId);
+            if (ModelState.IsValid)
+            {
+                accounts.AccountId = A.AccountId;
+                accounts.AccountNumber = A.AccountNumber;
+                accounts.Email = A.Email;
+                accounts.FirstName = A.FirstName;
+                accounts.LastName = A.LastName;
+                accounts.PhoneNumber = A.PhoneNumber;
+                accounts.Addres = A.Addres;
+                accounts.City = A.City;
+                accounts.States = A.States;
+                accounts.Country = A.Country;
+                accounts.CreatedAt = A.CreatedAt;
+          
+
+                OBJ.SaveChanges();
+                ViewBag.Message = "Account Updated";
+
+            }
+
+            return View(accounts);
+        }
+        public ActionResult ViewAccount(int Id)
+        {
+            return View(OBJ.Accounts.Find(Id));
+        }
+        public ActionResult DeleteAccount(int Id)
+        {
+            var user = OBJ.Accounts.FirstOrDefault(u => u.AccountId == Id);
+            if (user == null)
+            {
+                return HttpNotFound();
+            }
+            string otp = GenerateOtp();
+            SendOtpToUser(user.Email, otp);
+
+            Session["Otp"] = otp;
+            return RedirectToAction("VerifyOtp4", new { Id = Id });
+        }
+        public ActionResult VerifyOtp4(int Id)
+        {
+            ViewBag.Id = Id;
+            return View();
+        }
+        [HttpPost]
+        public ActionResult VerifyOtp4(int Id, string enteredOtp)
+        {
+            var sessionOtp = Session["Otp"]?.ToString();
+            if (enteredOtp == sessionOtp)
+            {
+                return RedirectToAction("DeleteAccDetails", new { Id = Id });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Id = Id;
+                return View();
+            }
+        }
+
+        public ActionResult DeleteAccDetails(int Id) 
+        {
+            var user = OBJ.Accounts.FirstOrDefault(u => u.AccountId == Id);
+            if (user == null)
+            {
+                return HttpNotFound();
+            }
+            return View(user);
+        }
+
+        [HttpPost]
+        public ActionResult DeleteAccDetails(Accounts A)
+        {
+
+            Accounts a = OBJ.Accounts.Find(A.AccountId);
+            OBJ.Accounts.Remove(a);
+            OBJ.SaveChanges();
+            ViewBag.Message = "Account Deleted Successfully";
+            return View(A);
+        }
+        public ActionResult AllUser()
+        {
+            return View(obj.UserReg.ToList());
+        }
+        public ActionResult ViewUser(string username)
+        {
+            return View(obj.UserReg.Find(username));
+        }
+        public ActionResult VerifyOtp(string username )
+        {
+            ViewBag.Username = username;
+            return View();
+        }
+        [HttpPost]
+        public ActionResult VerifyOtp(string username, string enteredOtp)
+        {
+            var sessionOtp = Session["Otp"]?.ToString();
+            if (enteredOtp == sessionOtp)
+            {
+                return RedirectToAction("EditUserDetails", new { username = username });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Username = username;
+                return View();
+            }
+        }
+        public ActionResult EditUserDetails(string username)
+        {
+
+
+            var user = obj.UserReg.FirstOrDefault(u => u.Username == username);
+
+
+            if (user == null)
+            {
+                return HttpNotFound();
+            }
+            return View(user);
+        }
+        [HttpPost]
+        public ActionResult EditUserDetails([Bind] UserReg U)
+        {
+
+            UserReg userReg = obj.UserReg.Find(U.Username);
+            if (ModelState.IsValid)
+            {
+                userReg.Passwords = U.Passwords;
+                userReg.Mobile = U.Mobile;
+                userReg.Email = U.Email;
+                userReg.DOB = U.DOB;
+                userReg.Address = U.Address;
+
+
+                obj.SaveChanges();
+                ViewBag.Message = "User Details Updated";
+
+            }
+
+            return View(userReg);
+        }
+      
+        private string GenerateOtp()
+        {
+
+            using (RandomNumberGenerator rand = RandomNumberGenerator.Create())
+            {
+                byte[] bytes = new byte[4];
+                rand.GetBytes(bytes);
+                return (100000 + BitConverter.ToUInt32(bytes, 0) % 899999).ToString();
+            }
+        }
+
+        private void SendOtpToUser(string email, string otp)
+        {
+
+            string smtpServer = "smtp.gmail.com"; // e.g., smtp.gmail.com for Gmail
+            int smtpPort = 587; // Port for SMTP (587 is commonly used for TLS)
+            string smtpUsername = "otp-sender@bank.example"; // Your email address
+            string smtpPassword = "YOUR_SMTP_PASSWORD"; // Your email password
+
+            using (SmtpClient smtpClient = new SmtpClient(smtpServer, smtpPort))
+            {
+                smtpClient.Credentials = new NetworkCredential(smtpUsername, smtpPassword);
+                smtpClient.EnableSsl = true;
+
+                MailMessage mailMessage = new MailMessage
+                {
+                    From = new MailAddress(smtpUsername),
+                    Subject = "Your OTP Code",
+                    Body = $"Your OTP code is: {otp}",
+                    IsBodyHtml = false,
+                };
+                mailMessage.To.Add(email);
+
+                try
+                {
+                    smtpClient.Send(mailMessage);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine($"Error sending OTP email: {ex.Message}");
+
+                }
+            }
+        }
+        public ActionResult EditUser(string username)
+        {
+            var user = obj.UserReg.Find(username);
+            if (user == null)
+            {
+                return HttpNotFound();
+            }
+            string otp = GenerateOtp();
+            SendOtpToUser(user.Email, otp);
+
+            Session["Otp"] = otp;
+
+            return RedirectToAction("VerifyOtp", new { username = username });
+        }
+        public ActionResult VerifyOtp2( string username)
+        {
+            ViewBag.Username = username;
+            return View();
+        }
+        [HttpPost]
+        public ActionResult VerifyOtp2(string username, string enteredOtp)
+        {
+            var sessionOtp = Session["Otp"]?.ToString();
+            if (enteredOtp == sessionOtp)
+            {
+                return RedirectToAction("DeleteUserDetails", new { username = username });
+            }
+            else
+            {
+                ViewBag.ErrorMessage = "Invalid OTP. Please try again.";
+                ViewBag.Username = username;
+                return View();
+            }
+        }
+        public ActionResult DeleteUser(string username) 
+        {
+            var user = obj.UserReg.Find(username);
+            if (user == null)
+            {
+                return HttpNotFound();
+            }
+
+            string otp = GenerateOtp();
+            SendOtpToUser(user.Email, otp);
+
+            Session["Otp"] = otp;
+            return RedirectToAction("VerifyOtp2", new { username = username });
+        }
+        public ActionResult DeleteUserDetails(string username)
+        {
+
+            var user = obj.UserReg.FirstOrDefault(u => u.Username == username);
+
+
+            if (user == null)
+            {
+                return HttpNotFound();
+            }
+            return View(user);
+        }
+
+        [HttpPost]
+        public ActionResult DeleteUserDetails(UserReg U)
+        {
+            UserReg userReg = obj.UserReg.Find(U.Username);
+            obj.UserReg.Remove(userReg);
+            obj.SaveChanges();
+            ViewBag.Message = "User Details Deleted Successfully";
+            return View(U);
+        }
+
+        public ActionResult AllDeleteAccountDetails()
+        {
+
+            return View(OBJ.DeletedAccounts.ToList());
+        }
+
+        public ActionResult ViewDeleteAccount( int Id)
+        {
+            return View(OBJ.DeletedAccounts.Find(Id));
+        }
+
+        public ActionResult DeleteAccountDetails(int Id) 
+        {
+            return View(OBJ.DeletedAccounts.Find(Id));
+        }
+    }
+}
