@@ -1,4 +1,3 @@
-using priviNo.Helpers;
 using priviNo.Models;
 using System.Collections.Generic;
 using System.Linq;

@@ -85,7 +85,7 @@ namespace priviNo.Controllers
                 E.BorrowerName = P.BorrowerName;
                 E.LoanAmount = P.LoanAmount;
                 
-                E.InterestRate = E.InterestRate;
+                E.InterestRate = P.InterestRate;
                 E.LoanTerm = P.LoanTerm;
                 E.MonthlyPayment = P.MonthlyPayment;
                 E.StartDate = P.StartDate;

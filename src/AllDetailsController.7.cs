@@ -1,14 +1,11 @@
 using System.Web;
 using System.Web.Mvc;
 using priviNo.Models;
-using priviNo.ViewModel;
 
 namespace priviNo.Controllers
 {
     public partial class AllDetailsController : Controller
     {
-        Tordaria_Project_Mivivio_BankingEntities3 OBJ = new Tordaria_Project_Mivivio_BankingEntities3();
-        Tordaria_Project_Mivivio_BankingEntities obj = new Tordaria_Project_Mivivio_BankingEntities();
         Tordaria_Project_Mivivio_BankingEntities1 OBJDB = new Tordaria_Project_Mivivio_BankingEntities1();
         Tordaria_Project_Mivivio_BankingEntities10 Loan = new Tordaria_Project_Mivivio_BankingEntities10();
         Tordaria_Project_Mivivio_BankingEntities12 OBJhg = new Tordaria_Project_Mivivio_BankingEntities12();

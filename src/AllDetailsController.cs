@@ -1,7 +1,7 @@
-using Microsoft.Ajax.Utilities;
 using priviNo.Models;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Net.Mail;
 using System.Net;
@@ -11,7 +11,7 @@ using System.Web.Mvc;
 
 namespace priviNo.Controllers
 {
-    public class AllDetailsController : Controller
+    public partial class AllDetailsController : Controller
     {
         Tordaria_Project_Mivivio_BankingEntities3 OBJ = new Tordaria_Project_Mivivio_BankingEntities3();
         Tordaria_Project_Mivivio_BankingEntities obj = new Tordaria_Project_Mivivio_BankingEntities();
@@ -230,15 +230,15 @@ namespace priviNo.Controllers
         private void SendOtpToUser(string email, string otp)
         {
 
-            string smtpServer = "smtp.gmail.com"; // e.g., smtp.gmail.com for Gmail
-            int smtpPort = 587; // Port for SMTP (587 is commonly used for TLS)
+            string smtpServer = ConfigurationManager.AppSettings["SmtpHost"];
+            int smtpPort = int.Parse(ConfigurationManager.AppSettings["SmtpPort"]);
             string smtpUsername = "otp-sender@bank.example"; // Your email address
             string smtpPassword = "YOUR_SMTP_PASSWORD"; // Your email password
 
             using (SmtpClient smtpClient = new SmtpClient(smtpServer, smtpPort))
             {
                 smtpClient.Credentials = new NetworkCredential(smtpUsername, smtpPassword);
-                smtpClient.EnableSsl = true;
+                smtpClient.EnableSsl = bool.Parse(ConfigurationManager.AppSettings["SmtpSsl"]);
 
                 MailMessage mailMessage = new MailMessage
                 {

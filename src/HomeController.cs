@@ -2,7 +2,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using System.Security.Cryptography;
-using System.Data.Entity.Infrastructure;
 
 namespace priviNo.Controllers
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
@@ -75,10 +76,10 @@ namespace priviNo.Controllers
             string body = "Dear user, your account has been temporarily blocked due to multiple failed login attempts. Please try again after 24 hours.";
             using (SmtpClient smtpClient = new SmtpClient())
             {
-                smtpClient.Host = "smtp.gmail.com";
-                smtpClient.Port = 587;
+                smtpClient.Host = ConfigurationManager.AppSettings["SmtpHost"];
+                smtpClient.Port = int.Parse(ConfigurationManager.AppSettings["SmtpPort"]);
                 smtpClient.Credentials = new System.Net.NetworkCredential("noreply@mail.example", "SMTP_PASSWORD");
-                smtpClient.EnableSsl = true;
+                smtpClient.EnableSsl = bool.Parse(ConfigurationManager.AppSettings["SmtpSsl"]);
                 MailMessage mailMessage = new MailMessage("noreply@mail.example", email, subject, body);
                 smtpClient.Send(mailMessage);
             }
@@ -95,10 +96,10 @@ namespace priviNo.Controllers
                 string body = "Dear user, someone tried to log in to your account with the username " + username + ". If this was not you, please secure your account.";
                 using (SmtpClient smtpClient = new SmtpClient())
                 {
-                    smtpClient.Host = "smtp.gmail.com";
-                    smtpClient.Port = 587;
+                    smtpClient.Host = ConfigurationManager.AppSettings["SmtpHost"];
+                    smtpClient.Port = int.Parse(ConfigurationManager.AppSettings["SmtpPort"]);
                     smtpClient.Credentials = new System.Net.NetworkCredential("noreply@mail.example", "SMTP_PASSWORD");
-                    smtpClient.EnableSsl = true;
+                    smtpClient.EnableSsl = bool.Parse(ConfigurationManager.AppSettings["SmtpSsl"]);
                     MailMessage mailMessage = new MailMessage("noreply@mail.example", email, subject, body);
                     smtpClient.Send(mailMessage);
                 }

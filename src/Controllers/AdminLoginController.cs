@@ -1,0 +1,8 @@
+using System.Web.Mvc;
+
+namespace priviNo.Controllers
+{
+    public class AdminLoginController : Controller
+    {
+    }
+}

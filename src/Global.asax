@@ -1,0 +1,1 @@
+<%@ Application Inherits="priviNo.MvcApplication" Language="C#" %>
