@@ -10,7 +10,7 @@ root=$PWD
 run=$root/.run
 
 start() {
-    mkdir -p "$run/mail" "$run/tmp"
+    mkdir -p "$run/tmp"
     if ! pg_lsclusters -h | grep -q online; then
         pg_ctlcluster 15 main start
         touch "$run/postgres.started"
