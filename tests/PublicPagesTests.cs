@@ -5,7 +5,19 @@ namespace priviNo.Tests
 {
     public class PublicPagesTests
     {
-        static (string, object)[] Fields(string form) =>
+        public const string HomeForm = "Full_Name=Ann Home&Email=home@test.example&Phone_number=5550101&laon_amount=250000&loan_term=30&additional_info=First home";
+        public const string CarForm = "BorrowerName=Ann Car&LoanAmount=20000&InterestRate=6.5&LoanTerm=60&MonthlyPayment=390&StartDate=2026-12-01&VehicleMake=Volvo&VehicleModel=V60&VehicleYear=2024&Email=car@test.example&Phone=5550102";
+        public const string EducationForm = "BorrowerName=Ann Study&LoanAmount=15000&InterestRate=4.5&LoanTerm=48&MonthlyPayment=340&StartDate=2026-09-01&InstitutionName=City College&DegreeProgram=History&Email=edu@test.example&Phone=5550103";
+        public const string PersonalForm = "BorrowerName=Ann Own&LoanAmount=5000&InterestRate=9.5&LoanTerm=24&MonthlyPayment=230&StartDate=2026-12-15&Purpose=Kitchen&Email=own@test.example&Phone=5550104";
+        public const string BusinessForm = "BorrowerName=Ann Trade&BusinessName=Ann Bakery&LoanAmount=80000&InterestRate=7.5&LoanTerm=84&MonthlyPayment=1230&StartDate=2027-01-01&Purpose=Ovens&Email=trade@test.example&Phone=5550105";
+        public const string MutualFundForm = "FirstName=Ann&LastName=Fund&Email=fund@test.example&Phone=5550106&FundName=World Index&AmountInvested=3000&ExpectedReturn=6&RiskLevel=Medium";
+        public const string StockForm = "StockName=ACME&FirstName=Ann&LastName=Stock&Email=stock@test.example&Phone=5550107&AmountInvested=1200&Shares=40&ExpectedReturn=8";
+        public const string BondForm = "FirstName=Ann&LastName=Bond&Email=bond@test.example&Phone=5550108&BondName=City 2035&AmountInvested=2500&InterestRate=3.75&MaturityYears=10";
+        public const string BasicForm = "Email=basic@test.example";
+        public const string EnhanceForm = "Email=enhance@test.example";
+        public const string PremiumForm = "Email=premium@test.example";
+
+        public static (string, object)[] Fields(string form) =>
             form.Split('&').Select(f => f.Split('=')).Select(f => (f[0], (object)f[1])).ToArray();
 
         public static string SignUp(Site site, string username, string password = "secret1", string email = null) =>
@@ -91,28 +103,17 @@ namespace priviNo.Tests
         }
 
         [Theory]
-        [InlineData("/HomeLoan/Index", "Your Loan ID is", "/HomeLoan/CheckApplicationId", "applicationId", "/HomeLoan/ViewStatus",
-            "Full_Name=Ann Home&Email=home@test.example&Phone_number=5550101&laon_amount=250000&loan_term=30&additional_info=First home")]
-        [InlineData("/Loans/Carloan", "Your Loan ID is", "/Loans/CheckApplicationId", "LoanID", "/Loans/ViewStatus1",
-            "BorrowerName=Ann Car&LoanAmount=20000&InterestRate=6.5&LoanTerm=60&MonthlyPayment=390&StartDate=2026-12-01&VehicleMake=Volvo&VehicleModel=V60&VehicleYear=2024&Email=car@test.example&Phone=5550102")]
-        [InlineData("/Loans/EducationLoan", "Your Loan ID is", "/Loans/CheckApplicationId1", "LoanID", "/Loans/ViewStatus2",
-            "BorrowerName=Ann Study&LoanAmount=15000&InterestRate=4.5&LoanTerm=48&MonthlyPayment=340&StartDate=2026-09-01&InstitutionName=City College&DegreeProgram=History&Email=edu@test.example&Phone=5550103")]
-        [InlineData("/Loans/PersonalLoan", "Your Loan ID is", "/Loans/CheckApplicationId2", "LoanID", "/Loans/ViewStatus3",
-            "BorrowerName=Ann Own&LoanAmount=5000&InterestRate=9.5&LoanTerm=24&MonthlyPayment=230&StartDate=2026-12-15&Purpose=Kitchen&Email=own@test.example&Phone=5550104")]
-        [InlineData("/Loans/BuissnessLoan", "Your Loan ID is", "/Loans/CheckApplicationId3", "LoanID", "/Loans/ViewStatus4",
-            "BorrowerName=Ann Trade&BusinessName=Ann Bakery&LoanAmount=80000&InterestRate=7.5&LoanTerm=84&MonthlyPayment=1230&StartDate=2027-01-01&Purpose=Ovens&Email=trade@test.example&Phone=5550105")]
-        [InlineData("/Investment/MutualFund", "Your Mutual Fund Investment ID is", "/Investment/CheckApplicationId4", "Id", "/Investment/ViewStatus5",
-            "FirstName=Ann&LastName=Fund&Email=fund@test.example&Phone=5550106&FundName=World Index&AmountInvested=3000&ExpectedReturn=6&RiskLevel=Medium")]
-        [InlineData("/Investment/StockInvestments", "Your Stock Investment ID is", "/Investment/CheckApplicationId5", "Id", "/Investment/ViewStatus6",
-            "StockName=ACME&FirstName=Ann&LastName=Stock&Email=stock@test.example&Phone=5550107&AmountInvested=1200&Shares=40&ExpectedReturn=8")]
-        [InlineData("/Investment/BondInvestments", "Your Bond Investment ID is", "/Investment/CheckApplicationId6", "Id", "/Investment/ViewStatus7",
-            "FirstName=Ann&LastName=Bond&Email=bond@test.example&Phone=5550108&BondName=City 2035&AmountInvested=2500&InterestRate=3.75&MaturityYears=10")]
-        [InlineData("/RetirnmentPlan/BasicPlan", "Your Basic Retirnment Plan Investment ID is", "/RetirnmentPlan/CheckApplicationId7", "Id", "/RetirnmentPlan/ViewStatus8",
-            "Email=basic@test.example")]
-        [InlineData("/RetirnmentPlan/EnhancePlan", "Your Enhance Retirnment Plan Investment ID is", "/RetirnmentPlan/CheckApplicationId8", "Id", "/RetirnmentPlan/ViewStatus9",
-            "Email=enhance@test.example")]
-        [InlineData("/RetirnmentPlan/PremiumPlan", "Your Premium Retirnment Plan Investment ID is", "/RetirnmentPlan/CheckApplicationId9", "Id", "/RetirnmentPlan/ViewStatus10",
-            "Email=premium@test.example")]
+        [InlineData("/HomeLoan/Index", "Your Loan ID is", "/HomeLoan/CheckApplicationId", "applicationId", "/HomeLoan/ViewStatus", HomeForm)]
+        [InlineData("/Loans/Carloan", "Your Loan ID is", "/Loans/CheckApplicationId", "LoanID", "/Loans/ViewStatus1", CarForm)]
+        [InlineData("/Loans/EducationLoan", "Your Loan ID is", "/Loans/CheckApplicationId1", "LoanID", "/Loans/ViewStatus2", EducationForm)]
+        [InlineData("/Loans/PersonalLoan", "Your Loan ID is", "/Loans/CheckApplicationId2", "LoanID", "/Loans/ViewStatus3", PersonalForm)]
+        [InlineData("/Loans/BuissnessLoan", "Your Loan ID is", "/Loans/CheckApplicationId3", "LoanID", "/Loans/ViewStatus4", BusinessForm)]
+        [InlineData("/Investment/MutualFund", "Your Mutual Fund Investment ID is", "/Investment/CheckApplicationId4", "Id", "/Investment/ViewStatus5", MutualFundForm)]
+        [InlineData("/Investment/StockInvestments", "Your Stock Investment ID is", "/Investment/CheckApplicationId5", "Id", "/Investment/ViewStatus6", StockForm)]
+        [InlineData("/Investment/BondInvestments", "Your Bond Investment ID is", "/Investment/CheckApplicationId6", "Id", "/Investment/ViewStatus7", BondForm)]
+        [InlineData("/RetirnmentPlan/BasicPlan", "Your Basic Retirnment Plan Investment ID is", "/RetirnmentPlan/CheckApplicationId7", "Id", "/RetirnmentPlan/ViewStatus8", BasicForm)]
+        [InlineData("/RetirnmentPlan/EnhancePlan", "Your Enhance Retirnment Plan Investment ID is", "/RetirnmentPlan/CheckApplicationId8", "Id", "/RetirnmentPlan/ViewStatus9", EnhanceForm)]
+        [InlineData("/RetirnmentPlan/PremiumPlan", "Your Premium Retirnment Plan Investment ID is", "/RetirnmentPlan/CheckApplicationId9", "Id", "/RetirnmentPlan/ViewStatus10", PremiumForm)]
         public void ApplicationIsSavedAndItsStatusShown(string page, string idMessage, string check, string idField, string status, string form)
         {
             var site = new Site();
