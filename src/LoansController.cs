@@ -28,7 +28,7 @@ namespace priviNo.Controllers
             if (result is null)
             {
                 TempData["Message"] = "Application ID not found.";
-                return RedirectToAction("CarLoan");
+                return RedirectToAction("Carloan");
             }
             return RedirectToAction("ViewStatus1", new { LoanID });
 

@@ -130,6 +130,7 @@ namespace priviNo.Tests
 
         [Theory]
         [InlineData("/HomeLoan/Index", "/HomeLoan/CheckApplicationId", "applicationId", "Application ID not found.")]
+        [InlineData("/Loans/Carloan", "/Loans/CheckApplicationId", "LoanID", "Application ID not found.")]
         [InlineData("/Investment/BondInvestments", "/Investment/CheckApplicationId6", "Id", "ID not found.")]
         public void UnknownIdOnAStatusCheckReturnsToTheForm(string page, string check, string idField, string message)
         {
