@@ -1,7 +1,6 @@
 using priviNo.Models;
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Linq;
 using System.Net.Mail;
 using System.Net;
@@ -230,15 +229,12 @@ namespace priviNo.Controllers
         private void SendOtpToUser(string email, string otp)
         {
 
-            string smtpServer = ConfigurationManager.AppSettings["SmtpHost"];
-            int smtpPort = int.Parse(ConfigurationManager.AppSettings["SmtpPort"]);
             string smtpUsername = "otp-sender@bank.example"; // Your email address
             string smtpPassword = "YOUR_SMTP_PASSWORD"; // Your email password
 
-            using (SmtpClient smtpClient = new SmtpClient(smtpServer, smtpPort))
+            using (SmtpClient smtpClient = new SmtpClient())
             {
                 smtpClient.Credentials = new NetworkCredential(smtpUsername, smtpPassword);
-                smtpClient.EnableSsl = bool.Parse(ConfigurationManager.AppSettings["SmtpSsl"]);
 
                 MailMessage mailMessage = new MailMessage
                 {

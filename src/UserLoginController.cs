@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
@@ -76,10 +75,7 @@ namespace priviNo.Controllers
             string body = "Dear user, your account has been temporarily blocked due to multiple failed login attempts. Please try again after 24 hours.";
             using (SmtpClient smtpClient = new SmtpClient())
             {
-                smtpClient.Host = ConfigurationManager.AppSettings["SmtpHost"];
-                smtpClient.Port = int.Parse(ConfigurationManager.AppSettings["SmtpPort"]);
                 smtpClient.Credentials = new System.Net.NetworkCredential("noreply@mail.example", "SMTP_PASSWORD");
-                smtpClient.EnableSsl = bool.Parse(ConfigurationManager.AppSettings["SmtpSsl"]);
                 MailMessage mailMessage = new MailMessage("noreply@mail.example", email, subject, body);
                 smtpClient.Send(mailMessage);
             }
@@ -96,10 +92,7 @@ namespace priviNo.Controllers
                 string body = "Dear user, someone tried to log in to your account with the username " + username + ". If this was not you, please secure your account.";
                 using (SmtpClient smtpClient = new SmtpClient())
                 {
-                    smtpClient.Host = ConfigurationManager.AppSettings["SmtpHost"];
-                    smtpClient.Port = int.Parse(ConfigurationManager.AppSettings["SmtpPort"]);
                     smtpClient.Credentials = new System.Net.NetworkCredential("noreply@mail.example", "SMTP_PASSWORD");
-                    smtpClient.EnableSsl = bool.Parse(ConfigurationManager.AppSettings["SmtpSsl"]);
                     MailMessage mailMessage = new MailMessage("noreply@mail.example", email, subject, body);
                     smtpClient.Send(mailMessage);
                 }
