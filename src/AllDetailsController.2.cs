@@ -13,6 +13,10 @@ namespace priviNo.Controllers
         public ActionResult DeleteAccountDetails(DeletedAccounts D)
         {
             DeletedAccounts T = OBJ.DeletedAccounts.Find(D.DeletedAccountId);
+            if (T == null)
+            {
+                return HttpNotFound();
+            }
             OBJ.DeletedAccounts.Remove(T);
             OBJ.SaveChanges();
             ViewBag.Message = "Account Deleted Permantly Successfully";
@@ -50,6 +54,7 @@ namespace priviNo.Controllers
             Session["Otp"] = Otp;
 
 
+            OtpSentFor("EditHomeDetails", Id);
             return RedirectToAction("VerifyOtp5", new { Id = Id });
 
         }
@@ -68,7 +73,7 @@ namespace priviNo.Controllers
     {
             string Otp = Session["Otp"]?.ToString();
 
-            if (enteredOtp == Otp)
+            if (OtpTaken(Otp, enteredOtp, "EditHomeDetails", Id))
             {
                 return RedirectToAction("EditHomeDetails", new { Id = Id });
             }
@@ -84,6 +89,10 @@ namespace priviNo.Controllers
 
         public ActionResult EditHomeDetails(int Id)
         {
+            if (!OtpPassed("EditHomeDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
 
                 HomeLoan Home = OBJDB.HomeLoan.FirstOrDefault(u => u.Application_id == Id);
             if (Home == null)
@@ -97,7 +106,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditHomeDetails(HomeLoan H)
         {
+            if (!OtpPassed("EditHomeDetails", H.Application_id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             HomeLoan B = OBJDB.HomeLoan.Find(H.Application_id);
+            if (B == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 B.Application_id = H.Application_id;
@@ -132,6 +149,7 @@ namespace priviNo.Controllers
             Session["Otp"] = Otp;
 
 
+            OtpSentFor("DeleteHomeDetails", Id);
             return RedirectToAction("VerifyOtp6", new { Id = Id });
 
 
@@ -139,6 +157,10 @@ namespace priviNo.Controllers
 
         public ActionResult DeleteHomeDetails(int Id)
         {
+            if (!OtpPassed("DeleteHomeDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             HomeLoan Home = (from u in OBJDB.HomeLoan where u.Application_id == Id select u).FirstOrDefault();
             if (Home == null)
             {
@@ -150,7 +172,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteHomeDetails(HomeLoan H)
         {
+            if (!OtpPassed("DeleteHomeDetails", H.Application_id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             HomeLoan Home = OBJDB.HomeLoan.Find(H.Application_id);
+            if (Home == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 OBJDB.HomeLoan.Remove(Home);
@@ -171,7 +201,7 @@ namespace priviNo.Controllers
         {
             string Otp = Session["Otp"]?.ToString();
 
-            if (enteredOtp == Otp)
+            if (OtpTaken(Otp, enteredOtp, "DeleteHomeDetails", Id))
             {
                 return RedirectToAction("DeleteHomeDetails", new { Id = Id });
             }
@@ -213,6 +243,7 @@ namespace priviNo.Controllers
 
             Session["Otp"] = Otp;
 
+            OtpSentFor("EditEducationDetails", Id);
             return RedirectToAction("VerifyOtp19", new { Id = Id });
 
 
@@ -221,6 +252,10 @@ namespace priviNo.Controllers
 
         public ActionResult EditEducationDetails(int Id)
         {
+            if (!OtpPassed("EditEducationDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
 
             EducationLoan E = Loan.EducationLoan.FirstOrDefault(u => u.LoanID == Id);
             if (E == null)
@@ -234,7 +269,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditEducationDetails(EducationLoan E)
         {
+            if (!OtpPassed("EditEducationDetails", E.LoanID))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             EducationLoan B = Loan.EducationLoan.Find(E.LoanID);
+            if (B == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 B.LoanID = E.LoanID;
@@ -267,7 +310,7 @@ namespace priviNo.Controllers
         {
             string Otp = Session["Otp"]?.ToString();
 
-            if (enteredOtp == Otp)
+            if (OtpTaken(Otp, enteredOtp, "EditEducationDetails", Id))
             {
                 return RedirectToAction("EditEducationDetails", new { Id = Id });
             }
@@ -296,12 +339,17 @@ namespace priviNo.Controllers
             Session["Otp"] = Otp;
 
 
+            OtpSentFor("DeleteEducationDetails", Id);
             return RedirectToAction("VerifyOtp20", new { Id = Id });
 
         }
 
         public ActionResult DeleteEducationDetails(int Id)
         {
+            if (!OtpPassed("DeleteEducationDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             EducationLoan E = Loan.EducationLoan.FirstOrDefault(u => u.LoanID == Id);
             if (E == null)
             {
@@ -313,7 +361,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteEducationDetails(EducationLoan E)
         {
+            if (!OtpPassed("DeleteEducationDetails", E.LoanID))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             EducationLoan Edu = Loan.EducationLoan.Find(E.LoanID);
+            if (Edu == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 Loan.EducationLoan.Remove(Edu);

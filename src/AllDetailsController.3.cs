@@ -11,7 +11,7 @@ namespace priviNo.Controllers
         {
             string storedOtp = Session["Otp"]?.ToString();
 
-            if (storedOtp != null && enteredOtp == storedOtp)
+            if (OtpTaken(storedOtp, enteredOtp, "DeleteEducationDetails", Id))
             {
                 // OTP is correct, proceed with the action
                 return RedirectToAction("DeleteEducationDetails", new { Id });
@@ -55,12 +55,17 @@ namespace priviNo.Controllers
             // Store the OTP in the session
             Session["Otp"] = otp;
 
+            OtpSentFor("EditPersonalDetails", Id);
             // Redirect to OTP verification page
             return RedirectToAction("VerifyOtp21", new { Id });
         }
 
         public ActionResult EditPersonalDetails(int Id)
         {
+            if (!OtpPassed("EditPersonalDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var data = Loan.PersonalLoan.FirstOrDefault(u => u.LoanID == Id);
             if (data == null)
             {
@@ -74,6 +79,10 @@ namespace priviNo.Controllers
       
         public ActionResult EditPersonalDetails(PersonalLoan P)
         {
+            if (!OtpPassed("EditPersonalDetails", P.LoanID))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var E = Loan.PersonalLoan.Find(P.LoanID);
             if (E == null)
             {
@@ -111,7 +120,7 @@ namespace priviNo.Controllers
         {
             string storedOtp = Session["Otp"]?.ToString();
 
-            if (storedOtp != null && enteredOtp == storedOtp)
+            if (OtpTaken(storedOtp, enteredOtp, "EditPersonalDetails", Id))
             {
                 return RedirectToAction("EditPersonalDetails", new { Id });
             }
@@ -137,7 +146,7 @@ namespace priviNo.Controllers
             string storedOtp = Session["Otp"]?.ToString();
 
             // Check if the entered OTP is correct
-            if (storedOtp != null && enteredOtp == storedOtp)
+            if (OtpTaken(storedOtp, enteredOtp, "DeletePersonalDetails", Id))
             {
                 // OTP is correct, proceed with the action
                 return RedirectToAction("DeletePersonalDetails", new { Id });
@@ -165,7 +174,7 @@ namespace priviNo.Controllers
             string storedOtp = Session["Otp"]?.ToString();
 
             // Check if the entered OTP is correct
-            if (storedOtp != null && enteredOtp == storedOtp)
+            if (OtpTaken(storedOtp, enteredOtp, "EditCarDetails", Id))
             {
                 // OTP is correct, proceed with updating the Car details
                 return RedirectToAction("EditCarDetails", new { Id });
@@ -191,7 +200,7 @@ namespace priviNo.Controllers
             string storedOtp = Session["Otp"]?.ToString();
 
             // Check if the entered OTP is correct
-            if (storedOtp != null && enteredOtp == storedOtp)
+            if (OtpTaken(storedOtp, enteredOtp, "DeleteCarDetails", Id))
             {
                 // OTP is correct, proceed with deleting Car details
                 return RedirectToAction("DeleteCarDetails", new { Id });
@@ -219,7 +228,7 @@ namespace priviNo.Controllers
             string storedOtp = Session["Otp"]?.ToString();
 
             // Check if the entered OTP is correct
-            if (storedOtp != null && enteredOtp == storedOtp)
+            if (OtpTaken(storedOtp, enteredOtp, "EditBussinessDetails", Id))
             {
                 // OTP is correct, proceed with updating the Business details
                 return RedirectToAction("EditBussinessDetails", new { Id });

@@ -14,7 +14,7 @@ namespace priviNo.Controllers
         {
             string storedOtp = Session["Otp"]?.ToString();
 
-            if (enteredOtp == storedOtp)
+            if (OtpTaken(storedOtp, enteredOtp, "DeleteBussinessDetails", Id))
             {
                 return RedirectToAction("DeleteBussinessDetails", new { Id = Id });
             }
@@ -42,10 +42,15 @@ namespace priviNo.Controllers
             Session["Otp"] = otp;
 
 
+            OtpSentFor("DeletePersonalDetails", Id);
             return RedirectToAction("VerifyOtp22", new { Id = Id });
         }
         public ActionResult DeletePersonalDetails(int Id)
         {
+            if (!OtpPassed("DeletePersonalDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var q = Loan.PersonalLoan.FirstOrDefault(u => u.LoanID == Id);
 
             if (q == null)
@@ -57,7 +62,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeletePersonalDetails(PersonalLoan P)
         {
+            if (!OtpPassed("DeletePersonalDetails", P.LoanID))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var a = Loan.PersonalLoan.Find(P.LoanID);
+            if (a == null)
+            {
+                return HttpNotFound();
+            }
 
             if (ModelState.IsValid)
             {
@@ -96,10 +109,15 @@ namespace priviNo.Controllers
             Session["Otp"] = otp;
 
 
+            OtpSentFor("EditCarDetails", Id);
             return RedirectToAction("VerifyOtp23", new { Id = Id });
         }
         public ActionResult EditCarDetails(int Id)
         {
+            if (!OtpPassed("EditCarDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var q = Loan.CarLoan.FirstOrDefault(u => u.LoanID == Id);
 
             if (q == null)
@@ -111,7 +129,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditCarDetails(CarLoan C)
         {
+            if (!OtpPassed("EditCarDetails", C.LoanID))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var a = Loan.CarLoan.Find(C.LoanID);
+            if (a == null)
+            {
+                return HttpNotFound();
+            }
 
             if (ModelState.IsValid)
             {
@@ -151,10 +177,15 @@ namespace priviNo.Controllers
             Session["Otp"] = otp;
 
 
+            OtpSentFor("DeleteCarDetails", Id);
             return RedirectToAction("VerifyOtp24", new { Id = Id });
         }
         public ActionResult DeleteCarDetails(int Id)
         {
+            if (!OtpPassed("DeleteCarDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var q = Loan.CarLoan.FirstOrDefault(u => u.LoanID == Id);
 
             if (q == null)
@@ -166,7 +197,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteCarDetails(CarLoan C)
         {
+            if (!OtpPassed("DeleteCarDetails", C.LoanID))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var a = Loan.CarLoan.Find(C.LoanID);
+            if (a == null)
+            {
+                return HttpNotFound();
+            }
 
             if (ModelState.IsValid)
             {
@@ -207,10 +246,15 @@ namespace priviNo.Controllers
             Session["Otp"] = otp;
 
 
+            OtpSentFor("EditBussinessDetails", Id);
             return RedirectToAction("VerifyOtp25", new { Id = Id });
         }
         public ActionResult EditBussinessDetails(int Id)
         {
+            if (!OtpPassed("EditBussinessDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var q = Loan.BusinessLoan.FirstOrDefault(u => u.LoanID == Id);
 
             if (q == null)
@@ -222,7 +266,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditBussinessDetails(BusinessLoan B)
         {
+            if (!OtpPassed("EditBussinessDetails", B.LoanID))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var a = Loan.BusinessLoan.Find(B.LoanID);
+            if (a == null)
+            {
+                return HttpNotFound();
+            }
 
             if (ModelState.IsValid)
             {
@@ -261,10 +313,15 @@ namespace priviNo.Controllers
             Session["Otp"] = otp;
 
 
+            OtpSentFor("DeleteBussinessDetails", Id);
             return RedirectToAction("VerifyOtp26", new { Id = Id });
         }
         public ActionResult DeleteBussinessDetails(int Id)
         {
+            if (!OtpPassed("DeleteBussinessDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var q = Loan.BusinessLoan.FirstOrDefault(u => u.LoanID == Id);
 
             if (q == null)
@@ -276,7 +333,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteBussinessDetails(BusinessLoan B)
         {
+            if (!OtpPassed("DeleteBussinessDetails", B.LoanID))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var a = Loan.BusinessLoan.Find(B.LoanID);
+            if (a == null)
+            {
+                return HttpNotFound();
+            }
 
             if (ModelState.IsValid)
             {
@@ -320,10 +385,15 @@ namespace priviNo.Controllers
             Session["Otp"] = otp;
 
 
+            OtpSentFor("EditMutualDetails", Id);
             return RedirectToAction("VerifyOtp7", new { Id = Id });
         }
         public ActionResult EditMutualDetails(int Id)
         {
+            if (!OtpPassed("EditMutualDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
 
             var mutualFund = OBJhg.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
 
@@ -340,7 +410,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditMutualDetails(MutualFundInvestments B)
         {
+            if (!OtpPassed("EditMutualDetails", B.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var a = OBJhg.MutualFundInvestments.Find(B.Id);
+            if (a == null)
+            {
+                return HttpNotFound();
+            }
 
             if (ModelState.IsValid)
             {
@@ -373,7 +451,7 @@ namespace priviNo.Controllers
         {
             string storedOtp = Session["Otp"] as string;
 
-            if (enteredOtp == storedOtp)
+            if (OtpTaken(storedOtp, enteredOtp, "EditMutualDetails", Id))
             {
                 return RedirectToAction("EditMutualDetails", new { Id = Id });
             }
@@ -398,10 +476,15 @@ namespace priviNo.Controllers
             Session["Otp"] = otp;
 
 
+            OtpSentFor("DeleteMutualDetails", Id);
             return RedirectToAction("VerifyOtp8", new { Id = Id });
         }
         public ActionResult DeleteMutualDetails(int Id)
         {
+            if (!OtpPassed("DeleteMutualDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var mutualFund = OBJhg.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
 
 

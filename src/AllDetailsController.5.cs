@@ -11,7 +11,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteMutualDetails(MutualFundInvestments B)
         {
+            if (!OtpPassed("DeleteMutualDetails", B.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var MutualinvestmentDetails = OBJhg.MutualFundInvestments.Find(B.Id);
+            if (MutualinvestmentDetails == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 OBJhg.MutualFundInvestments.Remove(MutualinvestmentDetails);
@@ -33,7 +41,7 @@ namespace priviNo.Controllers
             var savedOtp = Session["Otp"]?.ToString();
 
             // Compare the entered OTP with the saved OTP
-            if (enteredOtp == savedOtp)
+            if (OtpTaken(savedOtp, enteredOtp, "DeleteMutualDetails", Id))
             {
                 // OTP is correct, proceed to the next action
                 return RedirectToAction("DeleteMutualDetails", new { Id = Id });
@@ -79,12 +87,17 @@ namespace priviNo.Controllers
             // Store OTP in session or a secure storage to verify later
             Session["Otp"] = otp; // Store OTP in session
 
+            OtpSentFor("EditStockDetails", Id);
             // Redirect to OTP verification page
             return RedirectToAction("VerifyOtp9", new { Id = Id }); // Redirect to OTP verification view
         }
 
         public ActionResult EditStockDetails(int Id)
         {
+            if (!OtpPassed("EditStockDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var investment = OBJhg.StockInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
@@ -97,7 +110,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditStockDetails(StockInvestments B )
         {
+            if (!OtpPassed("EditStockDetails", B.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var StockInvestmentsDetails = OBJhg.StockInvestments.Find(B.Id);
+            if (StockInvestmentsDetails == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 StockInvestmentsDetails.Id = B.Id;
@@ -129,7 +150,7 @@ namespace priviNo.Controllers
             var savedOtp = Session["Otp"] as string;
 
             // Compare the entered OTP with the saved OTP
-            if (enteredOtp == savedOtp)
+            if (OtpTaken(savedOtp, enteredOtp, "EditStockDetails", Id))
             {
                 // OTP is correct, proceed to the next action
                 return RedirectToAction("EditStockDetails", new { Id = Id });
@@ -161,12 +182,17 @@ namespace priviNo.Controllers
             // Store OTP in session or a secure storage to verify later
             Session["Otp"] = otp; // Store OTP in session
 
+            OtpSentFor("DeleteStockDetails", Id);
             // Redirect to OTP verification page
             return RedirectToAction("VerifyOtp10", new { Id = Id }); // Redirect to OTP verification view
         }
 
         public ActionResult DeleteStockDetails(int Id)
         {
+            if (!OtpPassed("DeleteStockDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var investment = OBJhg.StockInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
@@ -179,7 +205,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteStockDetails(StockInvestments B)
         {
+            if (!OtpPassed("DeleteStockDetails", B.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var StockInvestmentsDetails = OBJhg.StockInvestments.Find(B.Id);
+            if (StockInvestmentsDetails == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 OBJhg.StockInvestments.Remove(StockInvestmentsDetails);
@@ -201,7 +235,7 @@ namespace priviNo.Controllers
             var savedOtp = Session["Otp"]?.ToString();
 
             // Compare the entered OTP with the saved OTP
-            if (enteredOtp == savedOtp)
+            if (OtpTaken(savedOtp, enteredOtp, "DeleteStockDetails", Id))
             {
                 // OTP is correct, proceed to the next action
                 return RedirectToAction("DeleteStockDetails", new { Id = Id });
@@ -247,12 +281,17 @@ namespace priviNo.Controllers
             // Store OTP in session or a secure storage to verify later
             Session["Otp"] = otp; // Store OTP in session
 
+            OtpSentFor("EditBonddetails", Id);
             // Redirect to OTP verification page
             return RedirectToAction("VerifyOtp11", new { Id = Id }); // Redirect to OTP verification view
         }
 
         public ActionResult EditBonddetails(int Id)
         {
+            if (!OtpPassed("EditBonddetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var investment = OBJhg.BondInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
@@ -265,7 +304,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditBonddetails(BondInvestments B)
         {
+            if (!OtpPassed("EditBonddetails", B.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var BondInvestmentsDetails = OBJhg.BondInvestments.Find(B.Id);
+            if (BondInvestmentsDetails == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 BondInvestmentsDetails.Id = B.Id;
@@ -298,7 +345,7 @@ namespace priviNo.Controllers
             var savedOtp = Session["Otp"] as string;
 
             // Compare the entered OTP with the saved OTP
-            if (enteredOtp == savedOtp)
+            if (OtpTaken(savedOtp, enteredOtp, "EditBonddetails", Id))
             {
                 // OTP is correct, proceed to the next action
                 return RedirectToAction("EditBonddetails", new { Id = Id });
@@ -330,12 +377,17 @@ namespace priviNo.Controllers
             // Store OTP in session or a secure storage to verify later
             Session["Otp"] = otp; // Store OTP in session
 
+            OtpSentFor("DeleteBondDetails", Id);
             // Redirect to OTP verification page
             return RedirectToAction("VerifyOtp12", new { Id = Id }); // Redirect to OTP verification view
         }
 
         public ActionResult DeleteBondDetails(int Id)
         {
+            if (!OtpPassed("DeleteBondDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var investment = OBJhg.BondInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {

@@ -11,7 +11,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteBondDetails(BondInvestments M)
         {
+            if (!OtpPassed("DeleteBondDetails", M.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             BondInvestments BI = OBJhg.BondInvestments.Find(M.Id);
+            if (BI == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 OBJhg.BondInvestments.Remove(BI);
@@ -33,7 +41,7 @@ namespace priviNo.Controllers
         {
             string sentOtp = Session["Otp"]?.ToString(); // Retrieve OTP from session
 
-            if (enteredOtp == sentOtp)
+            if (OtpTaken(sentOtp, enteredOtp, "DeleteBondDetails", Id))
             {
                 return RedirectToAction("DeleteBondDetails",new { Id=Id }); // Redirect after successful verification
             }
@@ -62,11 +70,20 @@ namespace priviNo.Controllers
             string otp = GenerateOtp();
             Session["GeneratedOtp"] = otp;
             BasicPlan getbasicplan = BPO.GetBasicPlan(Id);
+            if (getbasicplan == null)
+            {
+                return HttpNotFound();
+            }
             SendOtpToUser(getbasicplan.Email, otp);
+            OtpSentFor("EditBasicPlanDetails", Id);
             return RedirectToAction("VerifyOtp13", new { Id = Id });
         }
         public ActionResult EditBasicPlanDetails(int Id)
         {
+            if (!OtpPassed("EditBasicPlanDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             BasicPlan BP = BPO.GetBasicPlan(Id);
             if (BP == null)
             {
@@ -79,7 +96,11 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditBasicPlanDetails(BasicPlan M)
         {
-            int a = BPO.UpdateBasicPlan(M);
+            if (!OtpPassed("EditBasicPlanDetails", M.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
+            int a = ModelState.IsValid ? BPO.UpdateBasicPlan(M) : 0;
             if (ModelState.IsValid)
             {
                 if (a == 0)
@@ -106,7 +127,7 @@ namespace priviNo.Controllers
         {
             string sentOtp = Session["GeneratedOtp"] as string; // Retrieve the OTP from session
 
-            if (enteredOtp == sentOtp)
+            if (OtpTaken(sentOtp, enteredOtp, "EditBasicPlanDetails", Id))
             {
                 return RedirectToAction("EditBasicPlanDetails", new { Id = Id }); // Redirect after successful verification
             }
@@ -123,12 +144,21 @@ namespace priviNo.Controllers
             string otp = GenerateOtp (); 
             Session["GeneratedOtp"] = otp;
             BasicPlan getbasicplan = BPO.GetBasicPlan(Id);
+            if (getbasicplan == null)
+            {
+                return HttpNotFound();
+            }
             SendOtpToUser(getbasicplan.Email, otp);
+            OtpSentFor("DeleteBasicPlanDetails", Id);
             return RedirectToAction("VerifyOtp14", new { Id = Id });
         }
 
         public ActionResult DeleteBasicPlanDetails(int Id)
         {
+            if (!OtpPassed("DeleteBasicPlanDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             BasicPlan BP = BPO.GetBasicPlan(Id);
             if (BP == null)
             {
@@ -140,6 +170,10 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteBasicPlanDetails(BasicPlan M)
         {
+            if (!OtpPassed("DeleteBasicPlanDetails", M.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             int a = BPO.DeleteBasicPlan(M.Id);
             if (ModelState.IsValid)
             {
@@ -165,7 +199,7 @@ namespace priviNo.Controllers
         {
             string sentOtp = Session["GeneratedOtp"] as string; // Retrieve the OTP from session
 
-            if (enteredOtp == sentOtp)
+            if (OtpTaken(sentOtp, enteredOtp, "DeleteBasicPlanDetails", Id))
             {
                 return RedirectToAction("DeleteBasicPlanDetails", new {Id=Id}); // Redirect after successful verification
             }
@@ -192,12 +226,21 @@ namespace priviNo.Controllers
             string otp = GenerateOtp();
             Session["GeneratedOtp"] = otp;
             EnhancePlan getenhanceplan = EOP.GetEnhancePlan(Id);
+            if (getenhanceplan == null)
+            {
+                return HttpNotFound();
+            }
             SendOtpToUser(getenhanceplan.Email, otp);
+            OtpSentFor("EditEnhancePlanDetails", Id);
             return RedirectToAction("VerifyOtp15", new { Id = Id });
         }
 
         public ActionResult EditEnhancePlanDetails(int Id)
         {
+            if (!OtpPassed("EditEnhancePlanDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             EnhancePlan EN = EOP.GetEnhancePlan(Id);
             if (EN == null)
             {
@@ -210,7 +253,11 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditEnhancePlanDetails(EnhancePlan M)
         {
-            int a = EOP.UpdateEnhancePlan(M);
+            if (!OtpPassed("EditEnhancePlanDetails", M.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
+            int a = ModelState.IsValid ? EOP.UpdateEnhancePlan(M) : 0;
             if (ModelState.IsValid)
             {
                 if (a == 0)
@@ -236,7 +283,7 @@ namespace priviNo.Controllers
         {
             string sentOtp = Session["GeneratedOtp"] as string; // Retrieve the OTP from session
 
-            if (enteredOtp == sentOtp)
+            if (OtpTaken(sentOtp, enteredOtp, "EditEnhancePlanDetails", Id))
             {
                 return RedirectToAction("EditEnhancePlanDetails", new{ Id = Id } ); // Redirect after successful verification
             }
@@ -252,11 +299,20 @@ namespace priviNo.Controllers
             string otp = GenerateOtp();
             Session["GeneratedOtp"] = otp;
             EnhancePlan getenhanceplan = EOP.GetEnhancePlan(Id);
+            if (getenhanceplan == null)
+            {
+                return HttpNotFound();
+            }
             SendOtpToUser(getenhanceplan.Email, otp);
+            OtpSentFor("DeleteEnhancePlanDetails", Id);
             return RedirectToAction("VerifyOtp16", new { Id = Id }); 
         }
         public ActionResult DeleteEnhancePlanDetails(int Id)
         {
+            if (!OtpPassed("DeleteEnhancePlanDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             EnhancePlan EN = EOP.GetEnhancePlan(Id);
             if (EN == null)
             {
@@ -267,6 +323,10 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteEnhancePlanDetails(EnhancePlan M)
         {
+            if (!OtpPassed("DeleteEnhancePlanDetails", M.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             int a = EOP.DeleteEnhancePlan(M.Id);
             if (ModelState.IsValid)
             {

@@ -17,7 +17,7 @@ namespace priviNo.Controllers
         {
             string actualOtp = Session["GeneratedOtp"] as string;
 
-            if (actualOtp != null && enteredOtp == actualOtp)
+            if (OtpTaken(actualOtp, enteredOtp, "DeleteEnhancePlanDetails", Id))
             {
                 return RedirectToAction("DeleteEnhancePlanDetails", new { Id });
             }
@@ -42,11 +42,20 @@ namespace priviNo.Controllers
             string generatedOtp = GenerateOtp();
             Session["GeneratedOtp"] = generatedOtp;
             PremiumPlans getemail = POP.GetPremiumPlan(Id);
+            if (getemail == null)
+            {
+                return HttpNotFound();
+            }
             SendOtpToUser(getemail.Email, generatedOtp);
+            OtpSentFor("EditPremiumPlanDetails", Id);
             return RedirectToAction("VerifyOtp17", new { Id });
         }
         public ActionResult EditPremiumPlanDetails(int Id)
         {
+            if (!OtpPassed("EditPremiumPlanDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             PremiumPlans obj = POP.GetPremiumPlan(Id);
             if (obj == null)
             {
@@ -58,7 +67,11 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditPremiumPlanDetails(PremiumPlans M)
         {
-            int result = POP.UpdatePremiumPlan(M);
+            if (!OtpPassed("EditPremiumPlanDetails", M.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
+            int result = ModelState.IsValid ? POP.UpdatePremiumPlan(M) : 0;
             if (ModelState.IsValid)
             {
                 if (result == 0)
@@ -82,7 +95,7 @@ namespace priviNo.Controllers
         {
             string actualOtp = Session["GeneratedOtp"] as string;
 
-            if (actualOtp != null && enteredOtp == actualOtp)
+            if (OtpTaken(actualOtp, enteredOtp, "EditPremiumPlanDetails", Id))
             {
                 return RedirectToAction("EditPremiumPlanDetails", new { Id });
             }
@@ -98,11 +111,20 @@ namespace priviNo.Controllers
             string generatedOtp = GenerateOtp();
             Session["GeneratedOtp"] = generatedOtp;
             PremiumPlans getemail = POP.GetPremiumPlan(Id);
+            if (getemail == null)
+            {
+                return HttpNotFound();
+            }
             SendOtpToUser(getemail.Email, generatedOtp);
+            OtpSentFor("DeletePremiumPlanDetails", Id);
             return RedirectToAction("VerifyOtp18", new { Id });
         }
         public ActionResult DeletePremiumPlanDetails(int Id)
         {
+            if (!OtpPassed("DeletePremiumPlanDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             PremiumPlans obj = POP.GetPremiumPlan(Id);
             if (obj == null)
             {
@@ -114,6 +136,10 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeletePremiumPlanDetails(PremiumPlans M)
         {
+            if (!OtpPassed("DeletePremiumPlanDetails", M.Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             int result = POP.DeletePremiumPlan(M.Id);
             if (ModelState.IsValid)
             {
@@ -138,7 +164,7 @@ namespace priviNo.Controllers
         {
             string actualOtp = Session["GeneratedOtp"] as string;
 
-            if (actualOtp != null && enteredOtp == actualOtp)
+            if (OtpTaken(actualOtp, enteredOtp, "DeletePremiumPlanDetails", Id))
             {
                 return RedirectToAction("DeletePremiumPlanDetails", new { Id });
             }

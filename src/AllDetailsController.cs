@@ -33,6 +33,7 @@ namespace priviNo.Controllers
             SendOtpToUser(user.Email, otp);
 
             Session["Otp"] = otp;
+            OtpSentFor("EditAccountDetails", Id);
             return RedirectToAction("VerifyOtp3", new { Id = Id });
         }
         public ActionResult VerifyOtp3(int Id)
@@ -44,7 +45,7 @@ namespace priviNo.Controllers
         public ActionResult VerifyOtp3(int Id, string enteredOtp)
         {
             var sessionOtp = Session["Otp"]?.ToString();
-            if (enteredOtp == sessionOtp)
+            if (OtpTaken(sessionOtp, enteredOtp, "EditAccountDetails", Id))
             {
                 return RedirectToAction("EditAccountDetails", new { Id = Id });
             }
@@ -57,6 +58,10 @@ namespace priviNo.Controllers
         }
         public ActionResult EditAccountDetails(int Id)
         {
+            if (!OtpPassed("EditAccountDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var user = OBJ.Accounts.FirstOrDefault(u => u.AccountId == Id);
 
 
@@ -70,8 +75,16 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditAccountDetails([Bind] Accounts A)
         {
+            if (!OtpPassed("EditAccountDetails", A.AccountId))
+            {
+                return new HttpStatusCodeResult(403);
+            }
 
             Accounts accounts = OBJ.Accounts.Find(A.AccountId);
+            if (accounts == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 accounts.AccountId = A.AccountId;
@@ -109,6 +122,7 @@ namespace priviNo.Controllers
             SendOtpToUser(user.Email, otp);
 
             Session["Otp"] = otp;
+            OtpSentFor("DeleteAccDetails", Id);
             return RedirectToAction("VerifyOtp4", new { Id = Id });
         }
         public ActionResult VerifyOtp4(int Id)
@@ -120,7 +134,7 @@ namespace priviNo.Controllers
         public ActionResult VerifyOtp4(int Id, string enteredOtp)
         {
             var sessionOtp = Session["Otp"]?.ToString();
-            if (enteredOtp == sessionOtp)
+            if (OtpTaken(sessionOtp, enteredOtp, "DeleteAccDetails", Id))
             {
                 return RedirectToAction("DeleteAccDetails", new { Id = Id });
             }
@@ -134,6 +148,10 @@ namespace priviNo.Controllers
 
         public ActionResult DeleteAccDetails(int Id) 
         {
+            if (!OtpPassed("DeleteAccDetails", Id))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             var user = OBJ.Accounts.FirstOrDefault(u => u.AccountId == Id);
             if (user == null)
             {
@@ -145,8 +163,16 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteAccDetails(Accounts A)
         {
+            if (!OtpPassed("DeleteAccDetails", A.AccountId))
+            {
+                return new HttpStatusCodeResult(403);
+            }
 
             Accounts a = OBJ.Accounts.Find(A.AccountId);
+            if (a == null)
+            {
+                return HttpNotFound();
+            }
             OBJ.Accounts.Remove(a);
             OBJ.SaveChanges();
             ViewBag.Message = "Account Deleted Successfully";
@@ -169,7 +195,7 @@ namespace priviNo.Controllers
         public ActionResult VerifyOtp(string username, string enteredOtp)
         {
             var sessionOtp = Session["Otp"]?.ToString();
-            if (enteredOtp == sessionOtp)
+            if (OtpTaken(sessionOtp, enteredOtp, "EditUserDetails", username))
             {
                 return RedirectToAction("EditUserDetails", new { username = username });
             }
@@ -182,6 +208,10 @@ namespace priviNo.Controllers
         }
         public ActionResult EditUserDetails(string username)
         {
+            if (!OtpPassed("EditUserDetails", username))
+            {
+                return new HttpStatusCodeResult(403);
+            }
 
 
             var user = obj.UserReg.FirstOrDefault(u => u.Username == username);
@@ -196,8 +226,16 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EditUserDetails([Bind] UserReg U)
         {
+            if (!OtpPassed("EditUserDetails", U.Username))
+            {
+                return new HttpStatusCodeResult(403);
+            }
 
             UserReg userReg = obj.UserReg.Find(U.Username);
+            if (userReg == null)
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 userReg.Passwords = U.Passwords;
@@ -252,7 +290,7 @@ namespace priviNo.Controllers
                 catch (Exception ex)
                 {
                     Console.WriteLine($"Error sending OTP email: {ex.Message}");
-
+                    throw;
                 }
             }
         }
@@ -268,6 +306,7 @@ namespace priviNo.Controllers
 
             Session["Otp"] = otp;
 
+            OtpSentFor("EditUserDetails", username);
             return RedirectToAction("VerifyOtp", new { username = username });
         }
         public ActionResult VerifyOtp2( string username)
@@ -279,7 +318,7 @@ namespace priviNo.Controllers
         public ActionResult VerifyOtp2(string username, string enteredOtp)
         {
             var sessionOtp = Session["Otp"]?.ToString();
-            if (enteredOtp == sessionOtp)
+            if (OtpTaken(sessionOtp, enteredOtp, "DeleteUserDetails", username))
             {
                 return RedirectToAction("DeleteUserDetails", new { username = username });
             }
@@ -302,10 +341,15 @@ namespace priviNo.Controllers
             SendOtpToUser(user.Email, otp);
 
             Session["Otp"] = otp;
+            OtpSentFor("DeleteUserDetails", username);
             return RedirectToAction("VerifyOtp2", new { username = username });
         }
         public ActionResult DeleteUserDetails(string username)
         {
+            if (!OtpPassed("DeleteUserDetails", username))
+            {
+                return new HttpStatusCodeResult(403);
+            }
 
             var user = obj.UserReg.FirstOrDefault(u => u.Username == username);
 
@@ -320,7 +364,15 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult DeleteUserDetails(UserReg U)
         {
+            if (!OtpPassed("DeleteUserDetails", U.Username))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             UserReg userReg = obj.UserReg.Find(U.Username);
+            if (userReg == null)
+            {
+                return HttpNotFound();
+            }
             obj.UserReg.Remove(userReg);
             obj.SaveChanges();
             ViewBag.Message = "User Details Deleted Successfully";

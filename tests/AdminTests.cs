@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net;
 using Xunit;
 using static priviNo.Tests.PublicPagesTests;
 using static priviNo.Tests.AdminAccountsTests;
@@ -100,6 +101,47 @@ namespace priviNo.Tests
             Assert.Contains("<form method=\"post\">", html);
             site.Post(site.Url, ("enteredOtp", right));
             Assert.Equal("/AllDetails/EditAccountDetails/" + id, site.Url);
+
+            // three wrong tries use the OTP up
+            site.Get("/AllDetails/EditAccount/" + id);
+            right = Site.LastOtp(email);
+            for (int i = 0; i < 3; i++)
+                site.Post(site.Url, ("enteredOtp", right == "123456" ? "654321" : "123456"));
+            site.Post(site.Url, ("enteredOtp", right));
+            Assert.Equal("/AllDetails/VerifyOtp3/" + id, site.Url);
+        }
+
+        [Fact]
+        public void OtpOpensOnlyThePageAndRecordItWasMailedForAndOnlyOnce()
+        {
+            var site = new Site();
+            var email = Site.Unique("gate") + "@test.example";
+            var id = NewAccount(email);
+            var other = NewAccount(email);
+
+            site.Post("/AllDetails/VerifyOtp3/" + id);
+            Assert.Equal("/AllDetails/VerifyOtp3/" + id, site.Url);
+            site.Get("/AllDetails/EditAccountDetails/" + id);
+            Assert.Equal(HttpStatusCode.Forbidden, site.Status);
+            site.Post("/AllDetails/EditAccountDetails/" + id, ("AccountId", id), ("Email", email), ("City", "Rome"), ("CreatedAt", "2026-01-02"));
+            Assert.Equal(HttpStatusCode.Forbidden, site.Status);
+            site.Post("/AllDetails/DeleteAccDetails/" + id, ("AccountId", id));
+            Assert.Equal(HttpStatusCode.Forbidden, site.Status);
+            Assert.Equal("Oslo", Site.Sql("SELECT \"City\" FROM \"Accounts\" WHERE \"AccountId\" = $1", id));
+
+            site.Get("/AllDetails/EditAccount/" + id);
+            var otp = Site.LastOtp(email);
+            foreach (var page in new[] { "/AllDetails/VerifyOtp3/" + other, "/AllDetails/VerifyOtp4/" + id })
+            {
+                site.Post(page, ("enteredOtp", otp));
+                Assert.Equal(page, site.Url);
+            }
+            site.Post("/AllDetails/VerifyOtp3/" + id, ("enteredOtp", otp));
+            Assert.Equal("/AllDetails/EditAccountDetails/" + id, site.Url);
+            site.Post("/AllDetails/VerifyOtp3/" + id, ("enteredOtp", otp));
+            Assert.Equal("/AllDetails/VerifyOtp3/" + id, site.Url);
+            site.Get("/AllDetails/EditAccountDetails/" + other);
+            Assert.Equal(HttpStatusCode.Forbidden, site.Status);
         }
     }
 
@@ -125,6 +167,13 @@ namespace priviNo.Tests
             var id = Site.IdIn(site.Post(apply, fields.ToArray()), idMessage);
             Assert.Contains("/AllDetails/" + view + "/" + id + "\"", site.Get("/AllDetails/" + list));
             Assert.Contains(owner, site.Get("/AllDetails/" + view + "/" + id));
+            foreach (var page in new[] { edit, delete })
+            {
+                site.Get("/AllDetails/" + page + "Details/" + id);
+                Assert.Equal(HttpStatusCode.Forbidden, site.Status);
+                site.Post("/AllDetails/" + page + "Details/" + id, (key, id));
+                Assert.Equal(HttpStatusCode.Forbidden, site.Status);
+            }
 
             site.Get("/AllDetails/" + edit + "/" + id);
             Assert.Matches("^/AllDetails/VerifyOtp\\d+/" + id + "$", site.Url);

@@ -21,6 +21,7 @@ namespace priviNo.Tests
         readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(BaseUrl) };
 
         public string Url { get; private set; }
+        public HttpStatusCode Status { get; private set; }
 
         public string Get(string path) => Read(client.GetAsync(path).Result);
 
@@ -30,6 +31,7 @@ namespace priviNo.Tests
         string Read(HttpResponseMessage response)
         {
             Url = response.RequestMessage.RequestUri.PathAndQuery;
+            Status = response.StatusCode;
             return WebUtility.HtmlDecode(response.Content.ReadAsStringAsync().Result);
         }
 
