@@ -1,6 +1,7 @@
 using priviNo.Models;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Net.Mail;
 using System.Net;
@@ -268,7 +269,7 @@ namespace priviNo.Controllers
         {
 
             string smtpUsername = "otp-sender@bank.example"; // Your email address
-            string smtpPassword = "YOUR_SMTP_PASSWORD"; // Your email password
+            string smtpPassword = ConfigurationManager.AppSettings["OtpMailPassword"]; // Your email password, a setting of Web.config
 
             using (SmtpClient smtpClient = new SmtpClient())
             {

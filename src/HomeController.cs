@@ -84,5 +84,14 @@ namespace priviNo.Controllers
             return View();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                obj.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
     }
 }

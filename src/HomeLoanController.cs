@@ -59,6 +59,15 @@ namespace priviNo.Controllers
             return View(loan);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                OBJ.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
 
     }
 }

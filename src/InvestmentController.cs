@@ -151,6 +151,15 @@ namespace priviNo.Controllers
             return View(application);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                OBJhg.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
 
 
     }

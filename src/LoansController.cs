@@ -15,6 +15,10 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult Carloan(CarLoan C)
         {
+            if (!ModelState.IsValid)
+            {
+                return View(C);
+            }
             OBJDb.CarLoan.Add(C);
             OBJDb.SaveChanges();
             ViewBag.message = "Application for CarLoan Apply successfully ";
@@ -51,6 +55,10 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EducationLoan(EducationLoan E)
         {
+            if (!ModelState.IsValid)
+            {
+                return View(E);
+            }
             OBJDb.EducationLoan.Add(E);
             OBJDb.SaveChanges();
             ViewBag.message = "Application for EducationLoan Apply Successfully ";
@@ -86,6 +94,10 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult PersonalLoan(PersonalLoan P)
         {
+            if (!ModelState.IsValid)
+            {
+                return View(P);
+            }
             OBJDb.PersonalLoan.Add(P);
             OBJDb.SaveChanges();
             ViewBag.Message = "Application for PersonalLoan Apply Successfully";
@@ -123,6 +135,10 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult BuissnessLoan(BusinessLoan B)
         {
+            if (!ModelState.IsValid)
+            {
+                return View(B);
+            }
             OBJDb.BusinessLoan.Add(B);
             OBJDb.SaveChanges();
             ViewBag.Message = "Application for BuissnessLoan Apply Successfully";
@@ -149,6 +165,15 @@ namespace priviNo.Controllers
                 return View("Error");
             }
             return View(result);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                OBJDb.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
     

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
@@ -49,7 +50,11 @@ namespace priviNo.Controllers
                 }
                 else
                 {
-                    // Increase failed login attempts
+                    // Increase failed login attempts, counting anew once a block has run out
+                    if (U1.FailedLoginAttempts >= 3)
+                    {
+                        U1.FailedLoginAttempts = 0;
+                    }
                     U1.FailedLoginAttempts = U1.FailedLoginAttempts + 1;
                     U1.LastFailedLogin = DateTime.Now;
                     objdb.SaveChanges();
@@ -75,7 +80,7 @@ namespace priviNo.Controllers
             string body = "Dear user, your account has been temporarily blocked due to multiple failed login attempts. Please try again after 24 hours.";
             using (SmtpClient smtpClient = new SmtpClient())
             {
-                smtpClient.Credentials = new System.Net.NetworkCredential("noreply@mail.example", "SMTP_PASSWORD");
+                smtpClient.Credentials = new System.Net.NetworkCredential("noreply@mail.example", ConfigurationManager.AppSettings["NoReplyMailPassword"]);
                 MailMessage mailMessage = new MailMessage("noreply@mail.example", email, subject, body);
                 smtpClient.Send(mailMessage);
             }
@@ -92,7 +97,7 @@ namespace priviNo.Controllers
                 string body = "Dear user, someone tried to log in to your account with the username " + username + ". If this was not you, please secure your account.";
                 using (SmtpClient smtpClient = new SmtpClient())
                 {
-                    smtpClient.Credentials = new System.Net.NetworkCredential("noreply@mail.example", "SMTP_PASSWORD");
+                    smtpClient.Credentials = new System.Net.NetworkCredential("noreply@mail.example", ConfigurationManager.AppSettings["NoReplyMailPassword"]);
                     MailMessage mailMessage = new MailMessage("noreply@mail.example", email, subject, body);
                     smtpClient.Send(mailMessage);
                 }

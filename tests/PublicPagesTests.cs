@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace priviNo.Tests
@@ -91,6 +92,24 @@ namespace priviNo.Tests
         }
 
         [Fact]
+        public void ABlockThatRanOutCountsFailedTriesAnew()
+        {
+            var site = new Site();
+            var username = Site.Unique("fay");
+            SignUp(site, username, "right1");
+            Site.Sql("UPDATE \"UserReg\" SET \"FailedLoginAttempts\" = 3, \"LastFailedLogin\" = now() - interval '25 hours' WHERE \"Username\" = $1", username);
+            Assert.Contains("Invalid Username/Password", LogIn(site, username, "wrong"));
+            Assert.Contains("Welcome " + username, LogIn(site, username, "right1"));
+        }
+
+        [Fact]
+        public async Task LoginsAtTheSameTimeAreAllAnswered()
+        {
+            var pages = await Task.WhenAll(Enumerable.Range(0, 10).Select(i => Task.Run(() => LogIn(new Site(), Site.Unique("nobody"), "wrong"))));
+            Assert.All(pages, html => Assert.Contains("Invalid Username/Password", html));
+        }
+
+        [Fact]
         public void FailedTriesBelowTheLimitAreForgottenOnLogin()
         {
             var site = new Site();
@@ -126,6 +145,20 @@ namespace priviNo.Tests
             Assert.Matches("^" + status + "(/|\\?" + idField + "=)" + id + "$", site.Url);
             foreach (var (name, value) in fields.Where(f => !f.Item1.EndsWith("Date")))
                 Assert.Contains((string)value, html);
+        }
+
+        [Theory]
+        [InlineData("/Loans/Carloan", CarForm, "CarLoan")]
+        [InlineData("/Loans/EducationLoan", EducationForm, "EducationLoan")]
+        [InlineData("/Loans/PersonalLoan", PersonalForm, "PersonalLoan")]
+        [InlineData("/Loans/BuissnessLoan", BusinessForm, "BusinessLoan")]
+        public void LoanFormWithAnInvalidAmountIsShownAgainAndNotSaved(string page, string form, string table)
+        {
+            var email = Site.Unique("bad") + "@test.example";
+            var html = new Site().Post(page, Fields(form).Select(f => f.Item1 == "Email" ? ("Email", email) : f.Item1 == "LoanAmount" ? ("LoanAmount", "lots") : f).ToArray());
+            Assert.Contains("The value 'lots' is not valid for LoanAmount.", html);
+            Assert.DoesNotContain("Your Loan ID is", html);
+            Assert.Equal(0L, Site.Sql("SELECT count(*) FROM \"" + table + "\" WHERE \"Email\" = $1", email));
         }
 
         [Theory]
