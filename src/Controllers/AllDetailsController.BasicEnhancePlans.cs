@@ -15,15 +15,15 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            BondInvestments BI = OBJhg.BondInvestments.Find(M.Id);
+            BondInvestments BI = Investment.BondInvestments.Find(M.Id);
             if (BI == null)
             {
                 return HttpNotFound();
             }
             if (ModelState.IsValid)
             {
-                OBJhg.BondInvestments.Remove(BI);
-                OBJhg.SaveChanges();
+                Investment.BondInvestments.Remove(BI);
+                Investment.SaveChanges();
                 ViewBag.Message = "Delete Application Details Successfully";
 
             }

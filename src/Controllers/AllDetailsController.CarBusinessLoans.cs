@@ -357,13 +357,13 @@ namespace priviNo.Controllers
         public ActionResult AllDetailsMutual()
         {
 
-            var mutualFunds = OBJhg.MutualFundInvestments.ToList();
+            var mutualFunds = Investment.MutualFundInvestments.ToList();
             return View(mutualFunds);
         }
         public ActionResult ViewMutual(int Id)
         {
 
-            var mutualFund = OBJhg.MutualFundInvestments.Find(Id);
+            var mutualFund = Investment.MutualFundInvestments.Find(Id);
 
 
             return View(mutualFund);
@@ -371,7 +371,7 @@ namespace priviNo.Controllers
 
         public ActionResult EditMutual(int Id)
         {
-            var q = OBJhg.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
+            var q = Investment.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
 
             if (q == null)
             {
@@ -395,7 +395,7 @@ namespace priviNo.Controllers
                 return new HttpStatusCodeResult(403);
             }
 
-            var mutualFund = OBJhg.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
+            var mutualFund = Investment.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
 
 
             if (mutualFund == null)
@@ -414,7 +414,7 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            var a = OBJhg.MutualFundInvestments.Find(B.Id);
+            var a = Investment.MutualFundInvestments.Find(B.Id);
             if (a == null)
             {
                 return HttpNotFound();
@@ -434,7 +434,7 @@ namespace priviNo.Controllers
                 a.CreatedAt = B.CreatedAt;
                 a.status = B.status;
 
-                OBJhg.SaveChanges();
+                Investment.SaveChanges();
                 ViewBag.Message = "Mutual Fund Details Updated";
             }
 
@@ -463,7 +463,7 @@ namespace priviNo.Controllers
 
         public ActionResult DeleteMutual(int Id)
         {
-            var q = OBJhg.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
+            var q = Investment.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
 
             if (q == null)
             {
@@ -485,7 +485,7 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            var mutualFund = OBJhg.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
+            var mutualFund = Investment.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
 
 
             if (mutualFund == null)

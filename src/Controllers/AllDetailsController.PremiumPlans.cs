@@ -8,7 +8,7 @@ namespace priviNo.Controllers
     {
         Tordaria_Project_Mivivio_BankingEntities1 OBJDB = new Tordaria_Project_Mivivio_BankingEntities1();
         Tordaria_Project_Mivivio_BankingEntities10 Loan = new Tordaria_Project_Mivivio_BankingEntities10();
-        Tordaria_Project_Mivivio_BankingEntities12 OBJhg = new Tordaria_Project_Mivivio_BankingEntities12();
+        Tordaria_Project_Mivivio_BankingEntities12 Investment = new Tordaria_Project_Mivivio_BankingEntities12();
         BasicPlanOperation BPO = new BasicPlanOperation();
         EnhanceOperation EOP = new EnhanceOperation();
         PremiumOperation POP = new PremiumOperation();
@@ -41,12 +41,12 @@ namespace priviNo.Controllers
         {
             string generatedOtp = GenerateOtp();
             Session["GeneratedOtp"] = generatedOtp;
-            PremiumPlans getemail = POP.GetPremiumPlan(Id);
-            if (getemail == null)
+            PremiumPlans getpremiumplan = POP.GetPremiumPlan(Id);
+            if (getpremiumplan == null)
             {
                 return HttpNotFound();
             }
-            SendOtpToUser(getemail.Email, generatedOtp);
+            SendOtpToUser(getpremiumplan.Email, generatedOtp);
             OtpSentFor("EditPremiumPlanDetails", Id);
             return RedirectToAction("VerifyOtp17", new { Id });
         }
@@ -110,12 +110,12 @@ namespace priviNo.Controllers
         {
             string generatedOtp = GenerateOtp();
             Session["GeneratedOtp"] = generatedOtp;
-            PremiumPlans getemail = POP.GetPremiumPlan(Id);
-            if (getemail == null)
+            PremiumPlans getpremiumplan = POP.GetPremiumPlan(Id);
+            if (getpremiumplan == null)
             {
                 return HttpNotFound();
             }
-            SendOtpToUser(getemail.Email, generatedOtp);
+            SendOtpToUser(getpremiumplan.Email, generatedOtp);
             OtpSentFor("DeletePremiumPlanDetails", Id);
             return RedirectToAction("VerifyOtp18", new { Id });
         }

@@ -15,15 +15,15 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            var MutualinvestmentDetails = OBJhg.MutualFundInvestments.Find(B.Id);
+            var MutualinvestmentDetails = Investment.MutualFundInvestments.Find(B.Id);
             if (MutualinvestmentDetails == null)
             {
                 return HttpNotFound();
             }
             if (ModelState.IsValid)
             {
-                OBJhg.MutualFundInvestments.Remove(MutualinvestmentDetails);
-                OBJhg.SaveChanges();
+                Investment.MutualFundInvestments.Remove(MutualinvestmentDetails);
+                Investment.SaveChanges();
                 ViewBag.Message = "Delete Application Details Successfully";
             }
             return View(MutualinvestmentDetails);
@@ -61,19 +61,19 @@ namespace priviNo.Controllers
 
         public ActionResult AllDetailsStock()
         {
-            return View(OBJhg.StockInvestments.ToList());
+            return View(Investment.StockInvestments.ToList());
         }
 
 
         public ActionResult ViewStock(int Id)
         {
-            var UserDetails = OBJhg.StockInvestments.Find(Id);
+            var UserDetails = Investment.StockInvestments.Find(Id);
             return View(UserDetails);
         }
 
         public ActionResult EditStock(int Id)
         {
-            var investment = OBJhg.StockInvestments.FirstOrDefault(u => u.Id == Id);
+            var investment = Investment.StockInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
                 return HttpNotFound();
@@ -98,7 +98,7 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            var investment = OBJhg.StockInvestments.FirstOrDefault(u => u.Id == Id);
+            var investment = Investment.StockInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
                 return HttpNotFound();
@@ -114,7 +114,7 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            var StockInvestmentsDetails = OBJhg.StockInvestments.Find(B.Id);
+            var StockInvestmentsDetails = Investment.StockInvestments.Find(B.Id);
             if (StockInvestmentsDetails == null)
             {
                 return HttpNotFound();
@@ -132,7 +132,7 @@ namespace priviNo.Controllers
                 StockInvestmentsDetails.ExpectedReturn = B.ExpectedReturn;
                 StockInvestmentsDetails.CreatedAt = B.CreatedAt;
                 StockInvestmentsDetails.status = B.status;
-                OBJhg.SaveChanges();
+                Investment.SaveChanges();
                 ViewBag.Message = "Stock Investment Details Updated";
             }
             return View(StockInvestmentsDetails);
@@ -168,7 +168,7 @@ namespace priviNo.Controllers
 
         public ActionResult DeleteStock(int Id)
         {
-            var investment = OBJhg.StockInvestments.FirstOrDefault(u => u.Id == Id);
+            var investment = Investment.StockInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
                 return HttpNotFound();
@@ -193,7 +193,7 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            var investment = OBJhg.StockInvestments.FirstOrDefault(u => u.Id == Id);
+            var investment = Investment.StockInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
                 return HttpNotFound();
@@ -209,15 +209,15 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            var StockInvestmentsDetails = OBJhg.StockInvestments.Find(B.Id);
+            var StockInvestmentsDetails = Investment.StockInvestments.Find(B.Id);
             if (StockInvestmentsDetails == null)
             {
                 return HttpNotFound();
             }
             if (ModelState.IsValid)
             {
-                OBJhg.StockInvestments.Remove(StockInvestmentsDetails);
-                OBJhg.SaveChanges();
+                Investment.StockInvestments.Remove(StockInvestmentsDetails);
+                Investment.SaveChanges();
                 ViewBag.Message = "Delete Application Details Successfully";
             }
             return View(StockInvestmentsDetails);
@@ -255,19 +255,19 @@ namespace priviNo.Controllers
 
         public ActionResult AllDetailsBond()
         {
-            return View(OBJhg.BondInvestments.ToList());
+            return View(Investment.BondInvestments.ToList());
         }
 
 
         public ActionResult ViewBond(int Id)
         {
-            var UserDetails = OBJhg.BondInvestments.Find(Id);
+            var UserDetails = Investment.BondInvestments.Find(Id);
             return View(UserDetails);
         }
 
         public ActionResult EditBond(int Id)
         {
-            var investment = OBJhg.BondInvestments.FirstOrDefault(u => u.Id == Id);
+            var investment = Investment.BondInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
                 return HttpNotFound();
@@ -292,7 +292,7 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            var investment = OBJhg.BondInvestments.FirstOrDefault(u => u.Id == Id);
+            var investment = Investment.BondInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
                 return HttpNotFound();
@@ -308,7 +308,7 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            var BondInvestmentsDetails = OBJhg.BondInvestments.Find(B.Id);
+            var BondInvestmentsDetails = Investment.BondInvestments.Find(B.Id);
             if (BondInvestmentsDetails == null)
             {
                 return HttpNotFound();
@@ -326,7 +326,7 @@ namespace priviNo.Controllers
                 BondInvestmentsDetails.MaturityYears = B.MaturityYears;
                 BondInvestmentsDetails.CreatedAt = B.CreatedAt;
                 BondInvestmentsDetails.status = B.status;
-                OBJhg.SaveChanges();
+                Investment.SaveChanges();
                 ViewBag.Message = "Bond Investment Details Updated";
             }
             return View(BondInvestmentsDetails);
@@ -363,7 +363,7 @@ namespace priviNo.Controllers
 
         public ActionResult DeleteBond(int Id)
         {
-            var investment = OBJhg.BondInvestments.FirstOrDefault(u => u.Id == Id);
+            var investment = Investment.BondInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
                 return HttpNotFound();
@@ -388,7 +388,7 @@ namespace priviNo.Controllers
             {
                 return new HttpStatusCodeResult(403);
             }
-            var investment = OBJhg.BondInvestments.FirstOrDefault(u => u.Id == Id);
+            var investment = Investment.BondInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
             {
                 return HttpNotFound();

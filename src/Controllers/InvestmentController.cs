@@ -7,7 +7,7 @@ namespace priviNo.Controllers
 {
     public class InvestmentController : Controller
     {
-        Tordaria_Project_Mivivio_BankingEntities12 OBJhg = new Tordaria_Project_Mivivio_BankingEntities12();
+        Tordaria_Project_Mivivio_BankingEntities12 Investment = new Tordaria_Project_Mivivio_BankingEntities12();
         
         [HttpGet]
         public ActionResult MutualFund()
@@ -21,8 +21,8 @@ namespace priviNo.Controllers
         {
             if (ModelState.IsValid)
             {
-                OBJhg.MutualFundInvestments.Add(M);
-                OBJhg.SaveChanges();
+                Investment.MutualFundInvestments.Add(M);
+                Investment.SaveChanges();
                 ViewBag.me = "Your Mutual Fund Investment ID is " + M.Id;
                 ViewBag.Message = "Application for MutualFund Apply Successfully";
             }
@@ -33,7 +33,7 @@ namespace priviNo.Controllers
         public ActionResult CheckApplicationId4(int Id)
         {
             
-            var application = OBJhg.MutualFundInvestments.FirstOrDefault(h => h.Id == Id);
+            var application = Investment.MutualFundInvestments.FirstOrDefault(h => h.Id == Id);
             if (application == null)
             {
                 TempData["Message"] = "ID not found.";
@@ -45,7 +45,7 @@ namespace priviNo.Controllers
 
         public ActionResult ViewStatus5(int Id)
         {
-            var application = OBJhg.MutualFundInvestments.FirstOrDefault(h => h.Id == Id);
+            var application = Investment.MutualFundInvestments.FirstOrDefault(h => h.Id == Id);
 
             if (application == null)
             {
@@ -67,8 +67,8 @@ namespace priviNo.Controllers
         {
             if (ModelState.IsValid)
             {
-                OBJhg.StockInvestments.Add(S);
-                OBJhg.SaveChanges();
+                Investment.StockInvestments.Add(S);
+                Investment.SaveChanges();
                 ViewBag.me = "Your Stock Investment ID is " + S.Id;
                 ViewBag.Message = "Application for StockInvestment Apply Successfully";
             }
@@ -80,7 +80,7 @@ namespace priviNo.Controllers
         public ActionResult CheckApplicationId5(int Id)
         {
 
-            var application = OBJhg.StockInvestments.FirstOrDefault(h => h.Id == Id);
+            var application = Investment.StockInvestments.FirstOrDefault(h => h.Id == Id);
             if (application == null)
             {
                 TempData["Message"] = "ID not found.";
@@ -92,7 +92,7 @@ namespace priviNo.Controllers
 
         public ActionResult ViewStatus6(int Id)
         {
-            var application = OBJhg.StockInvestments.FirstOrDefault(h => h.Id == Id);
+            var application = Investment.StockInvestments.FirstOrDefault(h => h.Id == Id);
 
             if (application == null)
             {
@@ -115,8 +115,8 @@ namespace priviNo.Controllers
         {
             if (ModelState.IsValid)
             {
-                OBJhg.BondInvestments.Add(B);
-                OBJhg.SaveChanges();
+                Investment.BondInvestments.Add(B);
+                Investment.SaveChanges();
                 ViewBag.me = "Your Bond Investment ID is " + B.Id;
                 ViewBag.Message = "Application for BondInvestment Apply Successfully";
             }
@@ -128,7 +128,7 @@ namespace priviNo.Controllers
         public ActionResult CheckApplicationId6(int Id)
         {
 
-            var application = OBJhg.BondInvestments.FirstOrDefault(h => h.Id == Id);
+            var application = Investment.BondInvestments.FirstOrDefault(h => h.Id == Id);
             if (application == null)
             {
                 TempData["Message"] = "ID not found.";
@@ -140,7 +140,7 @@ namespace priviNo.Controllers
 
         public ActionResult ViewStatus7(int Id)
         {
-            var application = OBJhg.BondInvestments.FirstOrDefault(h => h.Id == Id);
+            var application = Investment.BondInvestments.FirstOrDefault(h => h.Id == Id);
 
             if (application == null)
             {
@@ -155,7 +155,7 @@ namespace priviNo.Controllers
         {
             if (disposing)
             {
-                OBJhg.Dispose();
+                Investment.Dispose();
             }
             base.Dispose(disposing);
         }
