@@ -60,8 +60,7 @@ namespace priviNo.Controllers
         }
         public ActionResult ViewBasicPlan(int Id)
         {
-            BasicPlan BP = BPO.GetBasicPlan(Id);
-            return View(BP);
+            return View(BPO.GetBasicPlan(Id));
         }
 
 
@@ -218,8 +217,7 @@ namespace priviNo.Controllers
         }
         public ActionResult ViewEnhancePlan(int Id)
         {
-            EnhancePlan EN = EOP.GetEnhancePlan(Id);
-            return View(EN);
+            return View(EOP.GetEnhancePlan(Id));
         }
         public ActionResult EditEnhancePlan(int Id)
         {

@@ -86,13 +86,11 @@ namespace priviNo.Controllers
 
         public ActionResult DisplayCarLoan()
         {
-            var a = Loan.CarLoan.ToList();
-            return View(a);
+            return View(Loan.CarLoan.ToList());
         }
         public ActionResult ViewCar(int Id)
         {
-            var a = Loan.CarLoan.Find(Id);
-            return View(a);
+            return View(Loan.CarLoan.Find(Id));
         }
         public ActionResult EditCar(int Id)
         {
@@ -222,13 +220,11 @@ namespace priviNo.Controllers
 
         public ActionResult DisplayBussiness()
         {
-            var a = Loan.BusinessLoan.ToList();
-            return View(a);
+            return View(Loan.BusinessLoan.ToList());
         }
         public ActionResult ViewBussiness(int Id)
         {
-            var a = Loan.BusinessLoan.Find(Id);
-            return View(a);
+            return View(Loan.BusinessLoan.Find(Id));
         }
         public ActionResult EditBussiness(int Id)
         {
@@ -357,16 +353,12 @@ namespace priviNo.Controllers
         public ActionResult AllDetailsMutual()
         {
 
-            var mutualFunds = Investment.MutualFundInvestments.ToList();
-            return View(mutualFunds);
+            return View(Investment.MutualFundInvestments.ToList());
         }
         public ActionResult ViewMutual(int Id)
         {
 
-            var mutualFund = Investment.MutualFundInvestments.Find(Id);
-
-
-            return View(mutualFund);
+            return View(Investment.MutualFundInvestments.Find(Id));
         }
 
         public ActionResult EditMutual(int Id)

@@ -34,8 +34,7 @@ namespace priviNo.Controllers
 
         public ActionResult ViewHome(int Id)
         {
-            HomeLoan H = OBJDB.HomeLoan.Find(Id);
-            return View(H);
+            return View(OBJDB.HomeLoan.Find(Id));
         }
 
 
@@ -225,8 +224,7 @@ namespace priviNo.Controllers
 
         public ActionResult ViewEducation(int Id)
         {
-            EducationLoan E = Loan.EducationLoan.Find(Id);
-            return View(E);
+            return View(Loan.EducationLoan.Find(Id));
         }
 
         public ActionResult EditEducation(int Id)

@@ -27,14 +27,12 @@ namespace priviNo.Controllers
 
         public ActionResult DisplayPersonalLoan()
         {
-            var data = Loan.PersonalLoan.ToList();
-            return View(data);
+            return View(Loan.PersonalLoan.ToList());
         }
 
         public ActionResult ViewPersonal(int Id)
         {
-            var data = Loan.PersonalLoan.Find(Id);
-            return View(data);
+            return View(Loan.PersonalLoan.Find(Id));
         }
 
         

@@ -34,8 +34,7 @@ namespace priviNo.Controllers
         }
         public ActionResult ViewPremiumPlan(int Id)
         {
-            PremiumPlans obj = POP.GetPremiumPlan(Id);
-            return View(obj);
+            return View(POP.GetPremiumPlan(Id));
         }
         public ActionResult EditPremiumPlan(int Id)
         {

@@ -67,8 +67,7 @@ namespace priviNo.Controllers
 
         public ActionResult ViewStock(int Id)
         {
-            var UserDetails = Investment.StockInvestments.Find(Id);
-            return View(UserDetails);
+            return View(Investment.StockInvestments.Find(Id));
         }
 
         public ActionResult EditStock(int Id)
@@ -261,8 +260,7 @@ namespace priviNo.Controllers
 
         public ActionResult ViewBond(int Id)
         {
-            var UserDetails = Investment.BondInvestments.Find(Id);
-            return View(UserDetails);
+            return View(Investment.BondInvestments.Find(Id));
         }
 
         public ActionResult EditBond(int Id)

@@ -17,7 +17,6 @@ namespace priviNo.Controllers
             {
                 UserReg U = (UserReg)filterContext.ActionParameters["U"];
                 UserLoginController c = new UserLoginController();
-                AdminLoginController id=new AdminLoginController();
                 if (c.isvaliduser(U))
                 {
                 

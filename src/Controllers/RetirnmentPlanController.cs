@@ -15,7 +15,7 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult BasicPlan(BasicPlan B)
         {
-            int s = BOP.AddBasicPlan(B);
+            BOP.AddBasicPlan(B);
             {
                 if (B == null)
                     ViewBag.Message = "Error Occured";
@@ -60,7 +60,7 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult EnhancePlan(EnhancePlan E)
         {
-            int s = EOP.AddEnhancePlan(E);
+            EOP.AddEnhancePlan(E);
             {
                 if (E == null)
                     ViewBag.Message = "Error Occured";
@@ -105,7 +105,7 @@ namespace priviNo.Controllers
         [HttpPost]
         public ActionResult PremiumPlan(PremiumPlans P)
         {
-            int s = POP.AddPremiumPlan(P);
+            POP.AddPremiumPlan(P);
             {
                 if (P == null)
                     ViewBag.Message = "Error Occured";

@@ -1,8 +1,0 @@
-using System.Web.Mvc;
-
-namespace priviNo.Controllers
-{
-    public class AdminLoginController : Controller
-    {
-    }
-}
