@@ -2,6 +2,7 @@ using priviNo.Models;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Mail;
+using System.Net;
 using System.Web.Mvc;
 
 namespace priviNo.Controllers
@@ -13,7 +14,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteBondDetails", M.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             BondInvestments BI = Investment.BondInvestments.Find(M.Id);
             if (BI == null)
@@ -81,7 +82,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditBasicPlanDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             BasicPlan BP = BPO.GetBasicPlan(Id);
             if (BP == null)
@@ -97,7 +98,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditBasicPlanDetails", M.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             int a = ModelState.IsValid ? BPO.UpdateBasicPlan(M) : 0;
             if (ModelState.IsValid)
@@ -156,7 +157,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteBasicPlanDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             BasicPlan BP = BPO.GetBasicPlan(Id);
             if (BP == null)
@@ -171,7 +172,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteBasicPlanDetails", M.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             int a = BPO.DeleteBasicPlan(M.Id);
             if (ModelState.IsValid)
@@ -237,7 +238,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditEnhancePlanDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             EnhancePlan EN = EOP.GetEnhancePlan(Id);
             if (EN == null)
@@ -253,7 +254,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditEnhancePlanDetails", M.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             int a = ModelState.IsValid ? EOP.UpdateEnhancePlan(M) : 0;
             if (ModelState.IsValid)
@@ -309,7 +310,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteEnhancePlanDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             EnhancePlan EN = EOP.GetEnhancePlan(Id);
             if (EN == null)
@@ -323,7 +324,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteEnhancePlanDetails", M.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             int a = EOP.DeleteEnhancePlan(M.Id);
             if (ModelState.IsValid)

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Net.Mail;
 using System.Web;
+using System.Net;
 using System.Web.Mvc;
 using priviNo.Models;
 using System.Collections.Generic;
@@ -49,7 +50,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeletePersonalDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var q = Loan.PersonalLoan.FirstOrDefault(u => u.LoanID == Id);
 
@@ -64,7 +65,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeletePersonalDetails", P.LoanID))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var a = Loan.PersonalLoan.Find(P.LoanID);
             if (a == null)
@@ -114,7 +115,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditCarDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var q = Loan.CarLoan.FirstOrDefault(u => u.LoanID == Id);
 
@@ -129,7 +130,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditCarDetails", C.LoanID))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var a = Loan.CarLoan.Find(C.LoanID);
             if (a == null)
@@ -182,7 +183,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteCarDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var q = Loan.CarLoan.FirstOrDefault(u => u.LoanID == Id);
 
@@ -197,7 +198,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteCarDetails", C.LoanID))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var a = Loan.CarLoan.Find(C.LoanID);
             if (a == null)
@@ -249,7 +250,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditBussinessDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var q = Loan.BusinessLoan.FirstOrDefault(u => u.LoanID == Id);
 
@@ -264,7 +265,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditBussinessDetails", B.LoanID))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var a = Loan.BusinessLoan.Find(B.LoanID);
             if (a == null)
@@ -316,7 +317,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteBussinessDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var q = Loan.BusinessLoan.FirstOrDefault(u => u.LoanID == Id);
 
@@ -331,7 +332,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteBussinessDetails", B.LoanID))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var a = Loan.BusinessLoan.Find(B.LoanID);
             if (a == null)
@@ -384,7 +385,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditMutualDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
             var mutualFund = Investment.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
@@ -404,7 +405,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditMutualDetails", B.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var a = Investment.MutualFundInvestments.Find(B.Id);
             if (a == null)
@@ -475,7 +476,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteMutualDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var mutualFund = Investment.MutualFundInvestments.FirstOrDefault(u => u.Id == Id);
 

@@ -2,6 +2,7 @@ using priviNo.Models;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using System.Net;
 using System.Web.Mvc;
 
 namespace priviNo.Controllers
@@ -90,7 +91,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditHomeDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
                 HomeLoan Home = OBJDB.HomeLoan.FirstOrDefault(u => u.Application_id == Id);
@@ -107,7 +108,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditHomeDetails", H.Application_id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             HomeLoan B = OBJDB.HomeLoan.Find(H.Application_id);
             if (B == null)
@@ -158,7 +159,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteHomeDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             HomeLoan Home = (from u in OBJDB.HomeLoan where u.Application_id == Id select u).FirstOrDefault();
             if (Home == null)
@@ -173,7 +174,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteHomeDetails", H.Application_id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             HomeLoan Home = OBJDB.HomeLoan.Find(H.Application_id);
             if (Home == null)
@@ -252,7 +253,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditEducationDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
             EducationLoan E = Loan.EducationLoan.FirstOrDefault(u => u.LoanID == Id);
@@ -269,7 +270,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditEducationDetails", E.LoanID))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             EducationLoan B = Loan.EducationLoan.Find(E.LoanID);
             if (B == null)
@@ -346,7 +347,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteEducationDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             EducationLoan E = Loan.EducationLoan.FirstOrDefault(u => u.LoanID == Id);
             if (E == null)
@@ -361,7 +362,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteEducationDetails", E.LoanID))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             EducationLoan Edu = Loan.EducationLoan.Find(E.LoanID);
             if (Edu == null)

@@ -1,4 +1,5 @@
 using priviNo.Models;
+using System.Net;
 using System.Web.Mvc;
 using System.Linq;
 
@@ -62,7 +63,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditPersonalDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var data = Loan.PersonalLoan.FirstOrDefault(u => u.LoanID == Id);
             if (data == null)
@@ -79,7 +80,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditPersonalDetails", P.LoanID))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var E = Loan.PersonalLoan.Find(P.LoanID);
             if (E == null)

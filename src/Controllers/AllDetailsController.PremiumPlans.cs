@@ -1,4 +1,5 @@
 using System.Web;
+using System.Net;
 using System.Web.Mvc;
 using priviNo.Models;
 
@@ -53,7 +54,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditPremiumPlanDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             PremiumPlans obj = POP.GetPremiumPlan(Id);
             if (obj == null)
@@ -68,7 +69,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditPremiumPlanDetails", M.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             int result = ModelState.IsValid ? POP.UpdatePremiumPlan(M) : 0;
             if (ModelState.IsValid)
@@ -122,7 +123,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeletePremiumPlanDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             PremiumPlans obj = POP.GetPremiumPlan(Id);
             if (obj == null)
@@ -137,7 +138,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeletePremiumPlanDetails", M.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             int result = POP.DeletePremiumPlan(M.Id);
             if (ModelState.IsValid)

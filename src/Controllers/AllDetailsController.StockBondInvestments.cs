@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using System.Net;
 using System.Web.Mvc;
 using priviNo.Models;
 
@@ -13,7 +14,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteMutualDetails", B.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var MutualinvestmentDetails = Investment.MutualFundInvestments.Find(B.Id);
             if (MutualinvestmentDetails == null)
@@ -95,7 +96,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditStockDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var investment = Investment.StockInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
@@ -111,7 +112,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditStockDetails", B.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var StockInvestmentsDetails = Investment.StockInvestments.Find(B.Id);
             if (StockInvestmentsDetails == null)
@@ -190,7 +191,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteStockDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var investment = Investment.StockInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
@@ -206,7 +207,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteStockDetails", B.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var StockInvestmentsDetails = Investment.StockInvestments.Find(B.Id);
             if (StockInvestmentsDetails == null)
@@ -288,7 +289,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditBonddetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var investment = Investment.BondInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)
@@ -304,7 +305,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditBonddetails", B.Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var BondInvestmentsDetails = Investment.BondInvestments.Find(B.Id);
             if (BondInvestmentsDetails == null)
@@ -384,7 +385,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteBondDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var investment = Investment.BondInvestments.FirstOrDefault(u => u.Id == Id);
             if (investment == null)

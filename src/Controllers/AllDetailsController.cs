@@ -61,7 +61,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditAccountDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var user = OBJ.Accounts.FirstOrDefault(u => u.AccountId == Id);
 
@@ -78,7 +78,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditAccountDetails", A.AccountId))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
             Accounts accounts = OBJ.Accounts.Find(A.AccountId);
@@ -151,7 +151,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteAccDetails", Id))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             var user = OBJ.Accounts.FirstOrDefault(u => u.AccountId == Id);
             if (user == null)
@@ -166,7 +166,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteAccDetails", A.AccountId))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
             Accounts a = OBJ.Accounts.Find(A.AccountId);
@@ -211,7 +211,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditUserDetails", username))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
 
@@ -229,7 +229,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("EditUserDetails", U.Username))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
             UserReg userReg = obj.UserReg.Find(U.Username);
@@ -349,7 +349,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteUserDetails", username))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
             var user = obj.UserReg.FirstOrDefault(u => u.Username == username);
@@ -367,7 +367,7 @@ namespace priviNo.Controllers
         {
             if (!OtpPassed("DeleteUserDetails", U.Username))
             {
-                return new HttpStatusCodeResult(403);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
             UserReg userReg = obj.UserReg.Find(U.Username);
             if (userReg == null)
