@@ -21,7 +21,7 @@ namespace priviNo.Controllers
             }
             OBJDb.CarLoan.Add(C);
             OBJDb.SaveChanges();
-            ViewBag.message = "Application for CarLoan Apply successfully ";
+            ViewBag.Message = "Application for CarLoan Apply successfully ";
             ViewBag.me = "Your Loan ID is "+C.LoanID.ToString();
             return View(C);
         }
@@ -61,7 +61,7 @@ namespace priviNo.Controllers
             }
             OBJDb.EducationLoan.Add(E);
             OBJDb.SaveChanges();
-            ViewBag.message = "Application for EducationLoan Apply Successfully ";
+            ViewBag.Message = "Application for EducationLoan Apply Successfully ";
             ViewBag.me = "Your Loan ID is " +E.LoanID.ToString();
             return View(E);
         }
